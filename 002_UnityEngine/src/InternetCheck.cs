@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class InternetCheck : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
