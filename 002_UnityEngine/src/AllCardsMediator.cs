@@ -149,16 +149,16 @@ public class AllCardsMediator : Mediator
         // use to add card to my card
         switch (data.matchType)
         {
-            case SportsType.IPL:
+            case MatchType.IPL:
                 if (!CardDatabase.instance.MyDeckCardsForIPL.Contains(data))
                 {
-                    CardDatabase.instance.AddCardToMyDeck(data,SportsType.IPL);
+                    CardDatabase.instance.AddCardToMyDeck(data,MatchType.IPL);
                     allCardsView.Add(data);
                     gObject.GetComponent<TenPropertyCard>().DisplaySignForDeckCards(true);
                 }
                 else
                 {
-                    CardDatabase.instance.RemoveCardToMyDeck(data, SportsType.IPL);
+                    CardDatabase.instance.RemoveCardToMyDeck(data, MatchType.IPL);
                     allCardsView.Remove(data);
                     gObject.GetComponent<TenPropertyCard>().DisplaySignForDeckCards(false);
                 }

@@ -66,7 +66,7 @@ public class GamePlayMediator : Mediator
         isGameCoroutineRunning = false;
 
         // The card back sprite is chosen by match type, so cardBackSideSprite must hold an entry
-        // for each SportsType value.
+        // for each MatchType value.
         Sprite sprite = GameManager.instance.cardBackSideSprite[(int)config.matchType];
         for (int i = 0; i < gamePlayView.deckImages.Length; i++)
         {
@@ -245,7 +245,7 @@ public class GamePlayMediator : Mediator
 
     public void OnSettingClick()
     {
-        if (GameManager.instance.gameConfig.gameMode == GameMode.OnePlayer)
+        if (GameManager.instance.gameConfig.gameMode == GameMode.PlayWithAI)
         {
             if (settingViewForGame == null)
             {
@@ -496,7 +496,7 @@ public class GamePlayMediator : Mediator
         {
             nextTurnIndex = 0;
         }
-        GameManager.instance.SetWinnerCurrentPlayer(avilablePlayers[nextTurnIndex]);
+        if (Network.isServer) GameManager.instance.SetWinnerCurrentPlayer(avilablePlayers[nextTurnIndex]); // clients get the next player from the server (OnNextTurn)
 
         if (GameManager.isGameModeMultiPlayer)
         {

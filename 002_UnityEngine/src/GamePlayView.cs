@@ -221,7 +221,7 @@ public class GamePlayView : MonoBehaviour, IGamePlayView
     /// </summary>
     public void HighLightCurrentActivePlayer(PlayerWithCard currentPlayer, bool active, GameMode gameMode)
     {
-        if (gameMode == GameMode.SinglePlayerMode)
+        if (gameMode == GameMode.PlayWithAI)
             return;
 
         if (active)

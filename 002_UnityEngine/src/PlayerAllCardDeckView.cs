@@ -99,7 +99,7 @@ public class PlayerAllCardDeckView : Mediator
         isCoroutineRunning = true;
         LoadingDisplay(true);
         yield return StartCoroutine(CardDatabase.instance.filterListForMyDeckCardsListEnumerator(previousValue));
-        cards = CardDatabase.instance.FilterListForMyDeckCards;
+        filteredCards = cards = CardDatabase.instance.FilterListForMyDeckCards;
 
         scrollRect.totalCount = cards.Count;
         scrollRect.RefillCells(0);

@@ -55,6 +55,7 @@ namespace TAG.LocalNetwork.Peer2Peer
         public string sentData = string.Empty;
         public string LocalAddress = "127.0.0.1";
         public bool LANOnly = true;
+        public string broadcastAddress = IPAddress.Broadcast.ToString();
         public UdpClient clientUDP;
         IPEndPoint ep1;
         UdpClient uc1;
@@ -168,7 +169,7 @@ namespace TAG.LocalNetwork.Peer2Peer
             UdpClient client = new UdpClient();
             Byte[] Message = System.BitConverter.GetBytes(broadcastEndPoint.Port);
             client.EnableBroadcast = true;
-            IPEndPoint ep = new IPEndPoint(IPAddress.Broadcast, 15000);
+            IPEndPoint ep = new IPEndPoint(IPAddress.Parse(broadcastAddress), 15000);
             client.BeginSend(Message, Message.Length, ep, new AsyncCallback(
             FindServerCallback), client);
             NetworkManager.waitingResponse = true;
@@ -187,7 +188,8 @@ namespace TAG.LocalNetwork.Peer2Peer
             // get client, remoteendpoint from asyncstate, get message from receive
             UdpClient u = ((UdpState)(ar.AsyncState)).u;
             IPEndPoint e = ((UdpState)(ar.AsyncState)).e;
-            Byte[] receiveBytes = u.EndReceive(ar, ref e);
+            Byte[] receiveBytes;
+            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; }
             receiveData = Encoding.ASCII.GetString(receiveBytes);
             Logger.Log("AP: " + e.Port);
             Server s = new Server(receiveData, e.Address.ToString(), e.Port);
@@ -246,7 +248,8 @@ namespace TAG.LocalNetwork.Peer2Peer
             // get clientendpoint from asyncstate, get clientport from receive call
             UdpClient u = ((UdpState)(ar.AsyncState)).u;
             IPEndPoint e = ((UdpState)(ar.AsyncState)).e;
-            Byte[] receiveBytes = u.EndReceive(ar, ref e); //Throws ObjectDisposedException after network connection closes
+            Byte[] receiveBytes;
+            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; } //Throws ObjectDisposedException after network connection closes
             if (receiveBytes != null && receiveBytes.Length >= sizeof(int))
             {
                 int requestedPort = BitConverter.ToInt32(receiveBytes, 0);

@@ -1,0 +1,9 @@
+/// <summary>
+/// PlayWithAI is the game against the computer, Multiplayer the game on the local network.
+/// </summary>
+public enum GameMode
+{
+    PlayWithAI,
+    Multiplayer,
+    stars
+}

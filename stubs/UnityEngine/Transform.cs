@@ -1,0 +1,125 @@
+// Stand-in for Unity's Transform and RectTransform: the hierarchy (parent, children, sibling order)
+// and plain position, scale and rotation values. Nothing is rendered; a world position is the
+// parent's world position plus the local position.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class Transform : Component, IEnumerable
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        Transform parentTransform;
+        public Vector3 localPosition;
+        public Vector3 localScale = Vector3.one;
+        public Vector3 localEulerAngles;
+
+        public Transform parent
+        {
+            get { return parentTransform; }
+            set { SetParent(value, true); }
+        }
+        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
+
+        public Vector3 position
+        {
+            get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
+            set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
+        }
+        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
+        public Quaternion rotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
+        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
+        public Vector3 lossyScale
+        {
+            get
+            {
+                Vector3 p = parentTransform == null ? Vector3.one : parentTransform.lossyScale;
+                return new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
+            }
+        }
+
+        public void SetParent(Transform newParent) { SetParent(newParent, true); }
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            Vector3 world = position;
+            bool wasActive = gameObject.activeInHierarchy;
+            if (parentTransform != null) parentTransform.children.Remove(this);
+            else Engine.roots.Remove(gameObject);
+            parentTransform = newParent;
+            if (newParent != null) newParent.children.Add(this);
+            else if (!destroyed) Engine.roots.Add(gameObject);
+            if (worldPositionStays) position = world;
+            bool nowActive = gameObject.activeInHierarchy;
+            if (wasActive != nowActive) Engine.HierarchyActiveChanged(gameObject, nowActive);
+        }
+
+        public int GetSiblingIndex() { return parentTransform == null ? Engine.roots.IndexOf(gameObject) : parentTransform.children.IndexOf(this); }
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTransform == null) return;
+            parentTransform.children.Remove(this);
+            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
+        }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+
+        /// <summary>Finds a child by name, or by a path of names separated by '/'.</summary>
+        public Transform Find(string path)
+        {
+            Transform current = this;
+            foreach (string part in path.Split('/'))
+            {
+                current = current.children.Find(c => c.name == part);
+                if (current == null) return null;
+            }
+            return current;
+        }
+        public Transform FindChild(string name) { return Find(name); }
+        public bool IsChildOf(Transform other)
+        {
+            for (Transform t = this; t != null; t = t.parent) if (t == other) return true;
+            return false;
+        }
+
+        public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
+        public void Translate(Vector3 translation) { localPosition += translation; }
+
+        internal void SetParentQuiet(Transform newParent)
+        {
+            parentTransform = newParent;
+            newParent.children.Add(this);
+        }
+
+        internal void TakeOver(Transform old)
+        {
+            parentTransform = old.parentTransform;
+            if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(old)] = this;
+            children.AddRange(old.children);
+            foreach (Transform c in children) c.parentTransform = this;
+            localPosition = old.localPosition;
+            localScale = old.localScale;
+            localEulerAngles = old.localEulerAngles;
+        }
+    }
+
+    public partial class RectTransform : Transform
+    {
+        public Vector2 sizeDelta;
+        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 offsetMin, offsetMax;
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(localPosition.x, localPosition.y); }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
+        }
+        public enum Axis { Horizontal, Vertical }
+    }
+}
