@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,7 +36,7 @@ public class BuildTests
     [Fact]
     public void SplashShowsVersionThenLoadsGameSceneAfterItsWait()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "cricket-tests-" + System.Guid.NewGuid().ToString("N"));
+        TestGame.NewSaveFolder();
         Engine.Clear();
         Engine.SceneLoader = Scenes.Load;
         Scenes.Load(0);

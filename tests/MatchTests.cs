@@ -109,6 +109,25 @@ public class MatchTests
         return game;
     }
 
+    /// <summary>
+    /// Home on the pause panel while a round is being revealed ends the match there: no further
+    /// round follows on the table that was cleared.
+    /// </summary>
+    [Fact]
+    public void HomeFromThePausePanelMidRoundEndsTheMatch()
+    {
+        GameManager game = StartOnYourTurn(2);
+        TestGame.Do(Row(game, "Runs"));
+        TestGame.Do("send Panel_-_GamePlay OnSettingClick");
+        TestGame.Do("wait 1");
+        int logged = TestGame.Log.Count;
+        TestGame.Do("click HomeButton");
+        TestGame.Do("wait 15");
+
+        Assert.DoesNotContain(TestGame.Log.Skip(logged), line => line.StartsWith("Round") || line.Contains("Exception"));
+        Assert.False(GameManager.isGameRunning);
+    }
+
     static CricketPlayer Card(string stat, string value)
     {
         CricketPlayer card = new CricketPlayer { uniqueId = Guid.NewGuid().ToString(), firstName = stat, lastName = value, teamId = "IND", matchType = MatchType.ODI };

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,9 @@ using Xunit;
 public class MultiplayerTests : IDisposable
 {
     const string Wait = "wait 0.5";
+    /// <summary>The game's ports are fixed, so one such test at a time on this machine, whatever
+    /// test run it belongs to.</summary>
+    readonly FileStream machineLock = Lock();
     readonly List<Peer> children = new List<Peer>();
     /// <summary>The player of this process.</summary>
     string here;
@@ -188,12 +192,29 @@ public class MultiplayerTests : IDisposable
         TurnsUntil(() => names.All(x => LogOf(x).Any(line => line.StartsWith("Game start"))), 10);
     }
 
+    static FileStream Lock()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "cricket-card-game-network.lock");
+        for (int tries = 0; ; tries++)
+        {
+            try { return new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None); }
+            catch (IOException) when (tries < 3000) { Thread.Sleep(100); }
+        }
+    }
+
     public void Dispose()
     {
-        foreach (Peer peer in children)
-            peer.Quit();
-        MultiPlayerManager.instance.Disconnect();
-        Engine.Clear();
+        try
+        {
+            foreach (Peer peer in children)
+                peer.Quit();
+            MultiPlayerManager.instance.Disconnect();
+            Engine.Clear();
+        }
+        finally
+        {
+            machineLock.Dispose();
+        }
     }
 
     static string LastLine(List<string> log, string text) { return log.LastOrDefault(x => x.Contains(text)); }

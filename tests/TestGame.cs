@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +15,10 @@ using Xunit;
 public static class TestGame
 {
     public static readonly List<string> Log = new List<string>();
+    // The billing service's handler lists are static and outlive a scene; a new process would
+    // start with them empty, as each test's scene does after Restart.
+    static readonly Dictionary<FieldInfo, object> storeEvents = typeof(Soomla.Store.StoreEvents)
+        .GetFields(BindingFlags.Public | BindingFlags.Static).ToDictionary(f => f, f => f.GetValue(null));
 
     static TestGame()
     {
@@ -22,14 +28,21 @@ public static class TestGame
     /// <summary>A new player: empty saved data, scene 1 loaded and a second of frames run.</summary>
     public static void Start()
     {
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "cricket-tests-" + Guid.NewGuid().ToString("N"));
+        NewSaveFolder();
         Restart();
+    }
+
+    public static void NewSaveFolder()
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "cricket-tests-" + Guid.NewGuid().ToString("N"));
     }
 
     /// <summary>Loads scene 1 again over the same saved data, as a restart of the example does.</summary>
     public static void Restart()
     {
         Engine.Clear();
+        foreach (KeyValuePair<FieldInfo, object> handlers in storeEvents)
+            handlers.Key.SetValue(null, handlers.Value);
         Log.Clear();
         Engine.SceneLoader = Scenes.Load;
         Scenes.Load(1);

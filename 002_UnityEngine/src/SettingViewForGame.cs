@@ -138,6 +138,8 @@ public class SettingViewForGame : MonoBehaviour
                 // Won and lost cards are applied before the match data is reset.
                 CardDatabase.instance.AddWinCards();
                 CardDatabase.instance.RemoveLooseCards();
+                GameManager.instance.aiManager.Reset();
+                UIManager.instance.gamePlayMediator.Reset();
                 UIManager.instance.gamePlayMediator.gamePlayView.Reset();
                 GameManager.instance.ResetAllData();
                 UIManager.instance.gamePlayMediator.gamePlayView.sceneGameObject.SetActive(false);
