@@ -14,6 +14,12 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 one { get { return new Vector2(1, 1); } }
         public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
+        /// <summary>Makes the vector one unit long (a zero vector stays zero).</summary>
+        public void Normalize()
+        {
+            float m = magnitude;
+            this = m > 1E-05f ? new Vector2(x / m, y / m) : zero;
+        }
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }

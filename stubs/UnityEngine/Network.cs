@@ -62,11 +62,10 @@ namespace UnityEngine
         static int maxConnections, nextIndex, session;
         static GameObject pump;
 
+        static bool isClient;
+
         public static bool isServer { get; private set; }
-        public static bool isClient { get; private set; }
         public static NetworkPlayer player { get; private set; }
-        /// <summary>The server: every connected client; a client: the server.</summary>
-        public static NetworkPlayer[] connections { get { lock (gate) return links.Select(l => l.player).ToArray(); } }
 
         /// <summary>Only loopback here.</summary>
         public static bool HavePublicAddress() { return false; }

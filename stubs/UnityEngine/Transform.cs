@@ -85,6 +85,9 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
+        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
+        /// <summary>Turns by angle degrees about the axis; exact for the x, y and z axes.</summary>
+        public void Rotate(Vector3 axis, float angle) { Rotate(axis / axis.magnitude * angle); }
         public void Translate(Vector3 translation) { localPosition += translation; }
 
         internal void SetParentQuiet(Transform newParent)
