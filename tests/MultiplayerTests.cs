@@ -114,11 +114,9 @@ public class MultiplayerTests : IDisposable
         return Application.persistentDataPath;
     }
 
-    Peer Child(string name, bool strong = false)
+    void Child(string name, bool strong)
     {
-        Peer peer = new Peer(name, NewPlayer(name, strong));
-        children.Add(peer);
-        return peer;
+        children.Add(new Peer(name, NewPlayer(name, strong)));
     }
 
     /// <summary>Half a second for everyone: each child does its command, this peer its own.</summary>
@@ -165,8 +163,9 @@ public class MultiplayerTests : IDisposable
     List<string> LogOf(string player) { return player == here ? TestGame.Log : children.Single(x => x.name == player).Lines; }
 
     /// <summary>
-    /// Starts a match of the given players, new ones with a five card ODI deck: the first hosts,
-    /// the others join one by one; this process plays the first when hostHere, else the second.
+    /// Starts a match of the given players, new ones with a five card ODI deck (STRONG's with the
+    /// most runs): the first hosts, the others join one by one; this process plays the first when
+    /// hostHere, else the second.
     /// </summary>
     void StartMatch(bool hostHere, params string[] names)
     {
