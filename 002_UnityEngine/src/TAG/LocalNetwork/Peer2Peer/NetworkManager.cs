@@ -189,7 +189,7 @@ namespace TAG.LocalNetwork.Peer2Peer
             UdpClient u = ((UdpState)(ar.AsyncState)).u;
             IPEndPoint e = ((UdpState)(ar.AsyncState)).e;
             Byte[] receiveBytes;
-            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; }
+            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; } catch (SocketException) { return; }
             receiveData = Encoding.ASCII.GetString(receiveBytes);
             Logger.Log("AP: " + e.Port);
             Server s = new Server(receiveData, e.Address.ToString(), e.Port);
@@ -249,7 +249,7 @@ namespace TAG.LocalNetwork.Peer2Peer
             UdpClient u = ((UdpState)(ar.AsyncState)).u;
             IPEndPoint e = ((UdpState)(ar.AsyncState)).e;
             Byte[] receiveBytes;
-            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; } //Throws ObjectDisposedException after network connection closes
+            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; } catch (SocketException) { return; } // closing the port ends the receive with one of these
             if (receiveBytes != null && receiveBytes.Length >= sizeof(int))
             {
                 int requestedPort = BitConverter.ToInt32(receiveBytes, 0);
