@@ -14,21 +14,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
-
     public class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -61,7 +47,6 @@ namespace UnityEngine
                 return endOfFrame && (!yieldedAtEndOfFrame || Time.frameCount > yieldFrame);
             if (endOfFrame || Time.frameCount <= yieldFrame) return false;
             if (waitingFor is WaitForSeconds) return Time.time >= resumeAt;
-            if (waitingFor is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= resumeAt;
             if (waitingFor is Coroutine c) return c.done;
             if (waitingFor is WWW www) return www.isDone;
             return true;
@@ -90,21 +75,15 @@ namespace UnityEngine
                     continue;
                 }
                 object current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     stack.Push(nested);
                     continue;
-                }
-                if (current is CustomYieldInstruction custom)
-                {
-                    stack.Push(custom);
-                    current = null;
                 }
                 waitingFor = current;
                 yieldFrame = Time.frameCount;
                 yieldedAtEndOfFrame = Engine.inEndOfFrame;
                 if (current is WaitForSeconds w) resumeAt = Time.time + w.seconds;
-                if (current is WaitForSecondsRealtime r) resumeAt = Time.realtimeSinceStartup + r.seconds;
                 return;
             }
         }

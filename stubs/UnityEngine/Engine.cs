@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        internal static readonly List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static bool inEndOfFrame;
         static int pendingScene = -1;
@@ -53,11 +52,6 @@ namespace UnityEngine
                 foreach (Coroutine c in b.coroutines.ToArray())
                     if (c.Ready(true)) c.Step();
             inEndOfFrame = false;
-            foreach (var d in delayedDestroys.Where(d => d.Key <= Time.time).ToArray())
-            {
-                delayedDestroys.Remove(d);
-                destroyQueue.Add(d.Value);
-            }
             while (destroyQueue.Count > 0)
             {
                 Object o = destroyQueue[0];
@@ -89,7 +83,6 @@ namespace UnityEngine
         {
             foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             destroyQueue.Clear();
-            delayedDestroys.Clear();
             pendingScene = -1;
             QuitRequested = false;
             Time.timeScale = 1;

@@ -134,8 +134,6 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(source.name, false);
             go.active = source.active;
-            go.tag = source.tag;
-            go.layer = source.layer;
             go.isAsset = true;
             map[source] = go;
             Transform old = go.transform;

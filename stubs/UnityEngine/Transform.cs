@@ -29,17 +29,6 @@ namespace UnityEngine
             get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-        public Quaternion rotation { get { return Quaternion.Euler(localEulerAngles); } set { localEulerAngles = value.eulerAngles; } }
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 p = parentTransform == null ? Vector3.one : parentTransform.lossyScale;
-                return new Vector3(p.x * localScale.x, p.y * localScale.y, p.z * localScale.z);
-            }
-        }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -57,7 +46,7 @@ namespace UnityEngine
         }
 
         public int GetSiblingIndex() { return parentTransform == null ? Engine.roots.IndexOf(gameObject) : parentTransform.children.IndexOf(this); }
-        public void SetSiblingIndex(int index)
+        void SetSiblingIndex(int index)
         {
             if (parentTransform == null) return;
             parentTransform.children.Remove(this);
@@ -77,18 +66,11 @@ namespace UnityEngine
             }
             return current;
         }
-        public Transform FindChild(string name) { return Find(name); }
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parent) if (t == other) return true;
-            return false;
-        }
 
         public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
         /// <summary>Turns by angle degrees about the axis; exact for the x, y and z axes.</summary>
         public void Rotate(Vector3 axis, float angle) { Rotate(axis / axis.magnitude * angle); }
-        public void Translate(Vector3 translation) { localPosition += translation; }
 
         internal void SetParentQuiet(Transform newParent)
         {
@@ -111,18 +93,12 @@ namespace UnityEngine
     public partial class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin, offsetMax;
+        public Vector2 anchorMin, pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition
         {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
         public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 }

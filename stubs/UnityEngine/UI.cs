@@ -27,7 +27,6 @@ namespace UnityEngine.Events
             persistent.Add(new KeyValuePair<Object, string>(target, methodName));
             arguments.Add(argument);
         }
-        public int GetPersistentEventCount() { return persistent.Count; }
         public void RemoveAllListeners() { listeners.Clear(); }
 
         internal UnityEventBase CloneWith(Dictionary<Object, Object> map)
@@ -79,8 +78,6 @@ namespace UnityEngine
     {
         public float alpha = 1;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
-        public bool ignoreParentGroups;
     }
 }
 
@@ -101,14 +98,10 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
-        public int clickCount = 1;
-        public float clickTime;
     }
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
@@ -119,15 +112,10 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public Material material;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
     }
 
     public class MaskableGraphic : Graphic { }
-
-    public class Font : Object { }
 
     public class Text : MaskableGraphic
     {
@@ -135,27 +123,16 @@ namespace UnityEngine.UI
         public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
         public int fontSize = 14;
         public TextAnchor alignment;
-        public Font font;
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite;
-        public Sprite overrideSprite;
         public Type type;
-        public FillMethod fillMethod;
         public float fillAmount = 1;
         public bool fillClockwise = true;
-        public int fillOrigin;
         public bool preserveAspect;
-        public void SetNativeSize() { }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     public class Selectable : UIBehaviour
@@ -169,10 +146,7 @@ namespace UnityEngine.UI
             if (!m_Interactable) return false;
             for (Transform t = transform; t != null; t = t.parent)
                 foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-                {
                     if (!g.interactable) return false;
-                    if (g.ignoreParentGroups) return true;
-                }
             return true;
         }
     }
@@ -231,9 +205,6 @@ namespace UnityEngine.UI
         {
             foreach (Toggle t in Toggles.ToArray()) if (t != toggle && t.isActiveAndEnabled) t.isOn = false;
         }
-        public void SetAllTogglesOff() { foreach (Toggle t in Toggles.ToArray()) t.isOn = false; }
-        public bool AnyTogglesOn() { return Toggles.Any(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return Toggles.Where(t => t.isOn); }
     }
 
     public class Slider : Selectable
@@ -254,11 +225,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue
-        {
-            get { return maxValue == minValue ? 0 : (m_Value - minValue) / (maxValue - minValue); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
     }
 
     public class Scrollbar : Selectable
@@ -266,7 +232,6 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
         public float size = 0.2f;
-        public int numberOfSteps;
         [SerializeField] float m_Value;
         public float value
         {
@@ -311,7 +276,6 @@ namespace UnityEngine.UI
             text = value;
             onEndEdit.Invoke(m_Text);
         }
-        public void ActivateInputField() { }
     }
 
     public class ScrollRect : UIBehaviour
@@ -319,8 +283,6 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
-        public Vector2 velocity;
         [SerializeField] Vector2 m_NormalizedPosition;
         public Vector2 normalizedPosition
         {
@@ -337,25 +299,17 @@ namespace UnityEngine.UI
             get { return m_NormalizedPosition.x; }
             set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
         }
-        public float verticalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-        }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class Shadow : UIBehaviour
     {
         public Color effectColor = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance = new Vector2(1, -1);
     }
 
     public class Outline : Shadow { }
 
     public class LayoutGroup : UIBehaviour
     {
-        public TextAnchor childAlignment;
     }
 
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -363,15 +317,12 @@ namespace UnityEngine.UI
         public float spacing;
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public class GridLayoutGroup : LayoutGroup
     {
         public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
         public Constraint constraint;
-        public int constraintCount = 2;
-        public Vector2 cellSize = new Vector2(100, 100);
         public Vector2 spacing;
     }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         /// <summary>Host name -> host:port it is sent to instead.</summary>
@@ -24,7 +24,6 @@ namespace UnityEngine
         readonly Task task;
         public string url { get; private set; }
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
 
@@ -39,7 +38,6 @@ namespace UnityEngine
             return map;
         }
 
-        public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
         {
             this.url = url;
@@ -61,8 +59,7 @@ namespace UnityEngine
                 HttpResponseMessage response = form == null
                     ? await client.GetAsync(uri)
                     : await client.PostAsync(uri, new FormUrlEncodedContent(form.fields));
-                bytes = await response.Content.ReadAsByteArrayAsync();
-                text = System.Text.Encoding.UTF8.GetString(bytes);
+                text = await response.Content.ReadAsStringAsync();
                 if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
             }
             catch (Exception e)
@@ -73,6 +70,5 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
-        public void Dispose() { }
     }
 }
