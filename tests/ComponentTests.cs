@@ -52,7 +52,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void LongPressEventTriggerRaisesOnClickForOneTapAfterItsWindow()
+    public void LongPressEventTriggerTellsOneTapAfterItsWindowFromTwoTaps()
     {
         LongPressEventTrigger trigger = Ui.Add<LongPressEventTrigger>(null, "Card");
         int clicks = 0, doubleClicks = 0;
@@ -63,25 +63,14 @@ public class ComponentTests
         Engine.Run(0.1f, Frame);
         Assert.Equal(0, clicks);
         Engine.Run(0.2f, Frame);
-
         Assert.Equal(1, clicks);
         Assert.Equal(0, doubleClicks);
-    }
-
-    [Fact]
-    public void LongPressEventTriggerRaisesOnDoubleClickForTwoTaps()
-    {
-        LongPressEventTrigger trigger = Ui.Add<LongPressEventTrigger>(null, "Card");
-        int clicks = 0, doubleClicks = 0;
-        trigger.onClick.AddListener(() => clicks++);
-        trigger.onDoubleClick.AddListener(() => doubleClicks++);
 
         Host.Click(trigger.gameObject);
         Engine.Run(0.1f, Frame);
         Host.Click(trigger.gameObject);
         Engine.Run(0.5f, Frame);
-
-        Assert.Equal(0, clicks);
+        Assert.Equal(1, clicks);
         Assert.Equal(1, doubleClicks);
     }
 
