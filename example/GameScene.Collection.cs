@@ -61,7 +61,8 @@ public static partial class GameScene
         mediator.scrollRect = CardList(screen);
         mediator.parent = mediator.scrollRect.content;
         mediator.loadingPanel = LoadingPanel(screen);
-        mediator.filter = mediator.cardFilterSelection = Filter(screen);
+        // The one filter window of both card screens; My Deck has a button for it too.
+        mediator.filter = mediator.cardFilterSelection = Filter(Canvas, screen);
         // The match type toggle makes the side list follow the deck of the new match type.
         mediator.filter.IPL.onValueChanged.AddPersistentListener(mediator, "OnMatchTypeToggleChange");
 
@@ -87,7 +88,8 @@ public static partial class GameScene
         deck.inputField = Ui.Input(screen, "SearchInput");
         deck.scrollRect = CardList(screen);
         deck.loadingPanel = LoadingPanel(screen);
-        deck.filter = Filter(screen);
+        deck.filter = allCards.filter;
+        CollectionButton(screen, "FilterButton", "FILTER", deck.filter, "Show");
         deck.messageText = Ui.Text(screen, "Message");
         // The screen itself listens to this button while it is shown.
         deck.onEmptyDeckBtn = CollectionButton(screen, "AddCardsButton", "ADD CARDS", null, null);
@@ -192,16 +194,17 @@ public static partial class GameScene
         return loading;
     }
 
-    /// <summary>The filter window, hidden until its button slides it in; all tiers and roles on,
-    /// IPL on and ODI off (one of the two), as the screens' first filter has it.</summary>
-    static CardFilterSelection Filter(Transform screen)
+    /// <summary>The filter window, hidden until a FILTER button (this one on the screen) slides
+    /// it in; all tiers and roles on, IPL on and ODI off (one of the two), as the screens' first
+    /// filter has it.</summary>
+    static CardFilterSelection Filter(Transform parent, Transform screen)
     {
-        AlphaLerp shade = Ui.Add<AlphaLerp>(screen, "FilterShade");
+        AlphaLerp shade = Ui.Add<AlphaLerp>(parent, "FilterShade");
         shade.targetImage = shade.gameObject.AddComponent<Image>();
         shade.targetImage.enabled = false;
         shade.maxAlpha = 0.6f;
 
-        CardFilterSelection filter = Ui.Add<CardFilterSelection>(screen, "FilterPanel", false);
+        CardFilterSelection filter = Ui.Add<CardFilterSelection>(parent, "FilterPanel", false);
         filter.btn = CollectionButton(screen, "FilterButton", "FILTER", filter, "Show").GetComponent<Image>();
         filter.leftArrow = Ui.Sprite("LeftArrow");
         filter.rightArrow = Ui.Sprite("RightArrow");

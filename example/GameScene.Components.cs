@@ -23,7 +23,8 @@ public static partial class GameScene
         if (CardServer == null)
             CardServer = new CardServer(Path.Combine(Resources.folder, "CardMasterData.json"),
                 int.TryParse(Environment.GetEnvironmentVariable("CARD_SERVER_PORT"), out int port) ? port : 0);
-        WWW.hosts["www.cards-server.example"] = "127.0.0.1:" + CardServer.Port;
+        // A mapping of this host in UNITY_WWW_HOSTS wins over the stand-in.
+        WWW.hosts.TryAdd("www.cards-server.example", "127.0.0.1:" + CardServer.Port);
         GameObject testData = Root("TestData1");
         testData.AddComponent<TestData1>().date = "2018-01-01 00:00:00";
         testData.AddComponent<TestData1Counts>();

@@ -44,7 +44,7 @@ public static partial class GameScene
 
         Root("RewardManager").AddComponent<RewardManager>().rewardCoins = RewardCoins;
         Root("AdManager").AddComponent<AdManager>().gameId = "cricket-card-game";
-        Root("FBManager").AddComponent<FBManager>();
+        Root("FBManager").AddComponent<FBManager>().rewardCoins = 50;
         Root("IAPManager").AddComponent<IAPManager>();
     }
 

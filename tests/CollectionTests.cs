@@ -164,6 +164,25 @@ public class CollectionTests
         Assert.NotNull(Host.Find("CoinPacks"));
     }
 
+    /// <summary>The shop opened from All Cards' header goes back there, and All Cards' BACK then
+    /// goes home, not to the shop.</summary>
+    [Fact]
+    public void BackAfterTheShopGoesHome()
+    {
+        TestGame.Start();
+        TestGame.Do("click AllCardsButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("click CoinButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("click Panel_-_Shop/BackButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("click Panel_-_AllCards/BackButton");
+        TestGame.Do("wait 4");
+
+        Assert.NotNull(GameObject.Find("PlayButton"));
+        Assert.Null(GameObject.Find("Panel - Shop"));
+    }
+
     [Fact]
     public void AllCardsListsFiltersAndPutsCardsIntoTheDeck()
     {

@@ -245,7 +245,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void FacebookLoginConnectsThenShareIsHandedOn()
+    public void FacebookLoginConnectsThenAShareEarnsCoins()
     {
         TestGame.Start();
         TestGame.Do("click FacebookButton");
@@ -256,8 +256,14 @@ public class HomeTests
         Assert.True(CardDatabase.instance.IsFBconnected);
         TestGame.Do("click FacebookButton");
         Assert.Equal("SHARE", UIManager.instance.currentPopups.Last().yesText.text);
+        int coins = CardDatabase.instance.Coins;
         TestGame.Do("click Yes");
         Assert.Contains(TestGame.Log, line => line.StartsWith("FB.ShareLink: https://play.google.com/"));
+        Assert.Equal("THANK YOU", LastPopUpTitle);
+        TestGame.Do("click Yes");
+
+        TestGame.Restart();
+        Assert.Equal(coins + 50, CardDatabase.instance.Coins);
     }
 
     [Fact]

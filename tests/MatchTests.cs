@@ -87,6 +87,22 @@ public class MatchTests
     }
 
     /// <summary>
+    /// With fewer coins than the first room's stake, the mode panel shows no NEXT for it.
+    /// </summary>
+    [Fact]
+    public void TheFirstRoomDoesNotStartWithoutItsStake()
+    {
+        TestGame.Start();
+        FillDeck(MatchType.ODI, 5);
+        CardDatabase.instance.Coins = Stake - 20;
+        TestGame.Do("click PlayButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("click SinglePlayerButton");
+
+        Assert.Null(GameObject.Find("NextButton"));
+    }
+
+    /// <summary>
     /// A 5-card ODI match with you playing first; it stops once your card is open.
     /// </summary>
     static GameManager StartOnYourTurn(int numberOfPlayers)
@@ -208,5 +224,29 @@ public class MatchTests
         Assert.Equal(title == "GAME TIE" ? 2 : 1, result.players.Length);
         Assert.Equal(title, TestGame.Find<Text>("Panel-Over(Clone)/Window/Title").text);
         Assert.Equal(coins + coinChange, CardDatabase.instance.Coins);
+    }
+
+    /// <summary>
+    /// The first stat tap settles the last round; further taps on the face-up cards in the reveal
+    /// count, end and pay nothing more.
+    /// </summary>
+    [Fact]
+    public void ASecondTapInTheRevealSettlesNothing()
+    {
+        GameManager game = StartOnYourTurn(2);
+        int coins = CardDatabase.instance.Coins;
+        game.currentTrunIndex = 4;
+        game.players[0].currentActiveCard = new CardDataWithProperty(Card("Matches", "90"));
+        game.players[1].currentActiveCard = new CardDataWithProperty(Card("Matches", "50"));
+        TestGame.Do(Row(game, "Matches"));
+        TestGame.Do("wait 1.5");
+        TestGame.Do(Row(game, "HighScore"));
+        TestGame.Do("click " + game.players[1].player.playerName + "/CardData/Runs");
+        Engine.Run(12f);
+
+        Assert.Equal(new[] { 1, 0 }, game.players.Select(p => p.numberOfRoundWins));
+        Assert.Single(TestGame.Log, line => line.StartsWith("Round 5 winner"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<GameOverView>());
+        Assert.Equal(coins + 180, CardDatabase.instance.Coins);
     }
 }

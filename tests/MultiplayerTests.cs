@@ -97,12 +97,17 @@ public class MultiplayerTests : IDisposable
     }
 
     /// <summary>A new player with an ODI deck of five cards, the ones with most runs when strong,
-    /// else the fewest; its saved data's folder.</summary>
+    /// else the fewest, and POOR with 50 coins; its saved data's folder.</summary>
     static string NewPlayer(string name, bool strong = false)
     {
         TestGame.Start();
         TestGame.Do("type NameInput " + name);
         TestGame.Do("click OkButton");
+        if (name == "POOR")
+        {
+            CardDatabase.instance.Coins = 50;
+            CardDatabase.instance.SaveOtherGameData();
+        }
         IEnumerable<CricketPlayer> odi = GameData.Instance.allCards.Where(x => x.matchType == MatchType.ODI).OrderBy(x => x.runs);
         foreach (CricketPlayer card in (strong ? odi.Reverse() : odi).Take(5))
         {
@@ -169,6 +174,13 @@ public class MultiplayerTests : IDisposable
     /// </summary>
     void StartMatch(bool hostHere, params string[] names)
     {
+        Join(hostHere, names);
+        TurnsUntil(() => names.All(x => LogOf(x).Any(line => line.StartsWith("Game start"))), 10);
+    }
+
+    /// <summary>The first of the players hosts a game of the first room, the others join it.</summary>
+    void Join(bool hostHere, params string[] names)
+    {
         here = hostHere ? names[0] : names[1];
         foreach (string name in names.Where(x => x != here))
             Child(name, name == "STRONG");
@@ -188,7 +200,6 @@ public class MultiplayerTests : IDisposable
             TurnsUntil(() => LogOf(joiner).Skip(seen).Any(x => x.StartsWith("Server found")), 10);
             Does(joiner, "click Server_1");
         }
-        TurnsUntil(() => names.All(x => LogOf(x).Any(line => line.StartsWith("Game start"))), 10);
     }
 
     static FileStream Lock()
@@ -316,5 +327,22 @@ public class MultiplayerTests : IDisposable
         Assert.True(joiner.Saw("remove player :)"));
         Assert.Equal(new[] { "HOST", "JOINER" }, GameManager.instance.players.Where(x => x.IsPlayerActive).Select(x => x.player.playerName).OrderBy(x => x));
         Assert.DoesNotContain(TestGame.Log.Concat(joiner.Lines), x => x.Contains("winner : STRONG"));
+    }
+
+    /// <summary>
+    /// A joiner whose coins don't cover the room's stake is turned away with the pop-up, and the
+    /// host waits for another player.
+    /// </summary>
+    [Fact]
+    public void AJoinerWithoutTheStakeIsTurnedAway()
+    {
+        Join(false, "HOST", "POOR");
+        Peer host = children[0];
+        TurnsUntil(() => PopUp != null && host.Saw("OnPlayerDisconnected"), 10);
+        Does("HOST", "show");
+
+        Assert.Equal(Constants.YOU_DONT_HAVE_ENOUGH_COINS, PopUp.msgText.text);
+        Assert.True(host.Saw("PLAYERS 1/2"));
+        Assert.DoesNotContain(TestGame.Log.Concat(host.Lines), x => x.StartsWith("Game start"));
     }
 }

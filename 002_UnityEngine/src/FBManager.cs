@@ -15,6 +15,10 @@ public class FBManager : MonoBehaviour
     public string shareTitle = "Cricket Card Game";
     public string shareDescription = "Collect cricket player cards and play with friends.";
     public string inviteMessage = "Come and play Cricket Card Game with me!";
+    /// <summary>
+    /// Coins for a share or an invite that went through.
+    /// </summary>
+    public int rewardCoins;
 
     void Awake()
     {
@@ -58,6 +62,7 @@ public class FBManager : MonoBehaviour
             return;
         }
         Debug.Log("FB Share success : " + result.PostId);
+        RewardCoins();
     }
 
     public void InviteFriends()
@@ -73,5 +78,12 @@ public class FBManager : MonoBehaviour
             return;
         }
         Debug.Log("FB Invite sent : " + result.RequestID);
+        RewardCoins();
+    }
+
+    void RewardCoins()
+    {
+        CardDatabase.instance.Coins += rewardCoins;
+        UIManager.instance.Show("THANK YOU", "You got " + rewardCoins + " coins.", CardDatabase.instance.SaveOtherGameData, "OK");
     }
 }

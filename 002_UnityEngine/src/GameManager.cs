@@ -71,6 +71,10 @@ public class GameManager : MonoBehaviour
 
     const float distributeCardsTime = 1f;
     const float cardZoomTime = 0.8f;
+    /// <summary>
+    /// Set by the round's first result; a further stat tap before the next turn settles nothing.
+    /// </summary>
+    bool isRoundSettled;
 
     public PlayerWithCard CurrentActivePlayer { get; private set; }
 
@@ -236,6 +240,7 @@ public class GameManager : MonoBehaviour
 
     void ChangeTurn()
     {
+        isRoundSettled = false;
         Debug.Log("Round " + (currentTrunIndex + 1) + " of " + gameConfig.numberOfCards + " : " + CurrentActivePlayer.player.playerName + " to choose");
         RaisOnTurnChange(CurrentActivePlayer, cardZoomTime);
     }
@@ -278,6 +283,11 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void OnComparasionDone(PlayerWithCard winner)
     {
+        if (isRoundSettled)
+        {
+            return;
+        }
+        isRoundSettled = true;
         this.winner = winner;
         winner.numberOfRoundWins += 1;
         Debug.Log("Round " + (currentTrunIndex + 1) + " winner : " + winner.player.playerName + " (" + winner.currentActiveCard.Name + "), rounds won " + winner.numberOfRoundWins);

@@ -137,8 +137,8 @@ public class GameModeSelectionPanel : MonoBehaviour
         warningText.gameObject.SetActive(!show);
         mainLayout.gameObject.SetActive(show);
         deckButton.gameObject.SetActive(!show);
-        // Unlike page changes, this checks only the card count, not the coins.
-        onNext.gameObject.SetActive(maxNumOfCards >= contentRectTransform.GetChild(scrollSnap.CurrentPage()).GetComponent<GameRoomDetails>().nuumberOfcards );
+        GameRoomDetails currentRoom = contentRectTransform.GetChild(scrollSnap.CurrentPage()).GetComponent<GameRoomDetails>();
+        onNext.gameObject.SetActive(maxNumOfCards >= currentRoom.nuumberOfcards && CardDatabase.instance.Coins >= currentRoom.prize);
         // Resets the player count to the first button, i.e. 2 players.
         TotalPlayers(0);
     }

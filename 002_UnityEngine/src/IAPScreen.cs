@@ -179,12 +179,12 @@ public class IAPScreen : Mediator
 
             if (UIManager.instance.allCardsMediator.isActiveAndEnabled)
             {
-                UIManager.instance.ChangeScreen(this, UIManager.instance.allCardsMediator);
+                UIManager.instance.ChangeScreen(this, UIManager.instance.allCardsMediator, 0f, UIManager.instance.homeMediator);
                 UIManager.instance.ClearPopup();
             }
             else if (UIManager.instance.myDeckMediator.isActiveAndEnabled)
             {
-                UIManager.instance.ChangeScreen(this, UIManager.instance.myDeckMediator);
+                UIManager.instance.ChangeScreen(this, UIManager.instance.myDeckMediator, 0f, UIManager.instance.homeMediator);
                 UIManager.instance.ClearPopup();
             }
             else if (UIManager.instance.gameModeSelection.isActiveAndEnabled)
@@ -215,12 +215,12 @@ public class IAPScreen : Mediator
 
                 if (UIManager.instance.allCardsMediator.isActiveAndEnabled)
                 {
-                    UIManager.instance.ChangeScreen(this, UIManager.instance.allCardsMediator);
+                    UIManager.instance.ChangeScreen(this, UIManager.instance.allCardsMediator, 0f, UIManager.instance.homeMediator);
                     UIManager.instance.ClearPopup();
                 }
                 else if (UIManager.instance.myDeckMediator.isActiveAndEnabled)
                 {
-                    UIManager.instance.ChangeScreen(this, UIManager.instance.myDeckMediator);
+                    UIManager.instance.ChangeScreen(this, UIManager.instance.myDeckMediator, 0f, UIManager.instance.homeMediator);
                     UIManager.instance.ClearPopup();
                 }
                 else if (UIManager.instance.gameModeSelection.isActiveAndEnabled)

@@ -212,17 +212,18 @@ public class MultiPlayerManager : MonoBehaviour
 
     /// <summary>
     /// Sends numberOfCards cards drawn from your deck of the match type. With fewer cards in that
-    /// deck you cannot play: you leave the game.
+    /// deck, or fewer coins than the stake, you cannot play: you leave the game.
     /// </summary>
     private void LocalNetworkRpc_onRequestFromServer(ServerRequest serverRequest)
     {
         List<CricketPlayer> myDeck = gameConfig.matchType == MatchType.IPL ? CardDatabase.instance.MyDeckCardsForIPL : CardDatabase.instance.MyDeckCardsForODI;
-        if (myDeck.Count < gameConfig.numberOfCards)
+        bool hasCoins = CardDatabase.instance.Coins >= gameConfig.betValue;
+        if (myDeck.Count < gameConfig.numberOfCards || !hasCoins)
         {
             Disconnect();
             ClearNetworkData();
             mediator.ShowStatus(string.Empty);
-            UIManager.instance.Show("OPPS", "YOU NEED " + gameConfig.numberOfCards + " CARDS IN YOUR " + gameConfig.matchType + " DECK", () => { }, "OK");
+            UIManager.instance.Show("OPPS", hasCoins ? "YOU NEED " + gameConfig.numberOfCards + " CARDS IN YOUR " + gameConfig.matchType + " DECK" : Constants.YOU_DONT_HAVE_ENOUGH_COINS, () => { }, "OK");
             return;
         }
         PlayersDeck playersDeck = new PlayersDeck()
