@@ -184,6 +184,33 @@ public class CollectionTests
     }
 
     [Fact]
+    public void EscapeInTheShopGoesBackToTheScreenBeneath()
+    {
+        TestGame.Start();
+        Own(MatchType.IPL, CardType.Gold).ForEach(card => Db.AddCardToMyDeck(card, MatchType.IPL));
+        TestGame.Do("click DeckButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("click Panel_-_MyDeck/Header/CoinButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("key Escape");
+        TestGame.Do("wait 4");
+        Assert.NotNull(GameObject.Find("Panel - MyDeck"));
+        Assert.Null(GameObject.Find("PlayButton"));
+
+        TestGame.Do("key Escape");
+        TestGame.Do("wait 4");
+        Assert.NotNull(GameObject.Find("PlayButton"));
+        TestGame.Do("click PlayButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("click CoinAndCardBudget/CoinButton");
+        TestGame.Do("wait 4");
+        TestGame.Do("key Escape");
+        TestGame.Do("wait 4");
+        Assert.NotNull(GameObject.Find("Panel - GameSelection"));
+        Assert.Null(GameObject.Find("Panel - Shop"));
+    }
+
+    [Fact]
     public void AllCardsListsFiltersAndPutsCardsIntoTheDeck()
     {
         TestGame.Start();

@@ -42,7 +42,8 @@ public class GameSelectionMediator : Mediator
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             Debug.Log("Yeeee Its mode selector screen :)");
-            UIManager.instance.ChangeScreen(this, UIManager.instance.homeMediator); // Handle Back Key
+            if (!UIManager.instance.iapMediator.isActiveAndEnabled)
+                UIManager.instance.ChangeScreen(this, UIManager.instance.homeMediator); // Handle Back Key
         }
     }
 }

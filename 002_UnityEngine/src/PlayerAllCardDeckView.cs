@@ -62,7 +62,8 @@ public class PlayerAllCardDeckView : Mediator
             else
             {
                 Debug.Log("Yeeee Its all card screen :)");
-                UIManager.instance.ChangeScreen(this, UIManager.instance.homeMediator, 0f, null);
+                if (!UIManager.instance.iapMediator.isActiveAndEnabled)
+                    UIManager.instance.ChangeScreen(this, UIManager.instance.homeMediator, 0f, null);
             }
         }
     }
