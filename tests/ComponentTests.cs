@@ -189,10 +189,10 @@ public class ComponentTests
         root.SetActive(true);
         Engine.Step(Frame);
 
-        // Ten 100 wide slots in a 350 wide view: five children at either end, six in between.
+        // Ten 100 wide slots in a 350 wide view: five children active, from the first one in view.
         Assert.Equal(260, scroll.childs[2].anchoredPosition.x, 3);
         scroll.scrollRect.horizontalNormalizedPosition = 0.37f;
-        Assert.Equal("0001111110", ActiveChildren(scroll));
+        Assert.Equal("0011111000", ActiveChildren(scroll));
         scroll.scrollRect.horizontalNormalizedPosition = 1;
         Assert.Equal("0000011111", ActiveChildren(scroll));
         scroll.scrollRect.horizontalNormalizedPosition = 0;
@@ -307,6 +307,23 @@ public class ComponentTests
         highlight.shadowSpriteIPL = Ui.Sprite("ShadowIPL");
         card.SetActive(true);
         return highlight;
+    }
+
+    [Fact]
+    public void CoinAndCardHeaderLeavesTheDatabaseEventWhenTheDatabaseIsGoneFirst()
+    {
+        GameObject header = Ui.Node(null, "Header", false);
+        CoinAndCardBudgetCount count = header.AddComponent<CoinAndCardBudgetCount>();
+        count.coinButton = Ui.Add<Button>(header.transform, "CoinButton");
+        count.cardButton = Ui.Add<Button>(header.transform, "CardButton");
+        header.SetActive(true);
+
+        // No card database is alive here, as when the scene's teardown took it first.
+        UnityEngine.Object.Destroy(header);
+        Engine.Step(Frame);
+
+        Delegate handlers = (Delegate)typeof(CardDatabase).GetField("onCardDatabaseUpdated", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.DoesNotContain(count, handlers == null ? new object[0] : handlers.GetInvocationList().Select(d => d.Target));
     }
 
     [Fact]
@@ -587,7 +604,7 @@ public class ComponentTests
     [Fact]
     public void GameConfigRoundTripsThroughJson()
     {
-        GameConfig config = new GameConfig(BetType.Bet, 500, GameDifficultyMode.Hard, GameMode.Multiplayer, MatchType.IPL, 20)
+        GameConfig config = new GameConfig(BetType.NoBet, 500, GameDifficultyMode.Hard, GameMode.Multiplayer, MatchType.IPL, 20)
         {
             numberOfPlayers = 3,
             gameLastSyncDate = "2018-03-04 10:20:30"
@@ -597,6 +614,7 @@ public class ComponentTests
 
         Assert.Equal(config.ToJson(), copy.ToJson());
         Assert.Equal(GameDifficultyMode.Hard, copy.gameDifficultyMode);
+        Assert.Equal(BetType.NoBet, copy.betType);
         Assert.Equal(MatchType.IPL, copy.matchType);
         Assert.Equal(3, copy.numberOfPlayers);
         Assert.Equal("2018-03-04 10:20:30", copy.gameLastSyncDate);
@@ -677,7 +695,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void CricketPlayerCloneCopiesIdAndStatsButNotNames()
+    public void CricketPlayerCloneCopiesTheWholeCard()
     {
         CricketPlayer player = new CricketPlayer
         {
@@ -690,7 +708,17 @@ public class ComponentTests
         Assert.True(clone.Equals(player));
         Assert.Equal(new object[] { MatchType.IPL, (CardType)1, 321, new BestBowling(20, 4), 4.5f, "ann" },
             new object[] { clone.matchType, clone.cardType, clone.runs, clone.bestBowling, clone.economy, clone.profilePictureName });
-        Assert.Equal(new object[] { null, null, null, 0 }, new object[] { clone.firstName, clone.lastName, clone.teamId, clone.numberOfCardsCount });
+        Assert.Equal(new object[] { "Ann", "Lee", "T1", 3 }, new object[] { clone.firstName, clone.lastName, clone.teamId, clone.numberOfCardsCount });
+    }
+
+    [Fact]
+    public void PlayersCompareByIdAndWithNull()
+    {
+        Player ann = new Player { uniqueId = "A1" };
+        PlayerWithCard seat = new PlayerWithCard { player = ann };
+
+        Assert.True(ann == new Player { uniqueId = "A1" } && ann != null && null != ann && (Player)null == null);
+        Assert.True(seat == new PlayerWithCard { player = ann } && seat != null && null != seat && (PlayerWithCard)null == null);
     }
 
     [Fact]

@@ -4,7 +4,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using TAG.LocalNetwork.Peer2Peer;
 using UnityEngine;
 using Xunit;
 
@@ -344,5 +348,37 @@ public class MultiplayerTests : IDisposable
         Assert.Equal(Constants.YOU_DONT_HAVE_ENOUGH_COINS, PopUp.msgText.text);
         Assert.True(host.Saw("PLAYERS 1/2"));
         Assert.DoesNotContain(TestGame.Log.Concat(host.Lines), x => x.StartsWith("Game start"));
+    }
+
+    /// <summary>
+    /// The server search hears every server that answers the broadcast, not only the first.
+    /// </summary>
+    [Fact]
+    public void TheServerSearchHearsEveryServerThatAnswers()
+    {
+        NewPlayer("JOINER");
+        List<string> found = new List<string>();
+        NetworkManager.OnNetworkServerFound told = server => found.Add(server.name);
+        NetworkManager.onServerFound += told;
+        try
+        {
+            foreach (string command in new[] { "click PlayButton", "wait 3", "click MultiPlayerButton", "wait 3", "click RefreshButton" })
+                TestGame.Do(command);
+            int port = ((IPEndPoint)NetworkManager.Instance.clientUDP.Client.LocalEndPoint).Port;
+            using (UdpClient servers = new UdpClient())
+                foreach (string name in new[] { "ANN", "BOB" })
+                    servers.Send(Encoding.ASCII.GetBytes(name), name.Length, "127.0.0.1", port);
+            for (int i = 0; i < 20 && found.Distinct().Count() < 2; i++)
+            {
+                Thread.Sleep(100);
+                TestGame.Do(Wait);
+            }
+
+            Assert.Equal(new[] { "ANN", "BOB" }, found.Distinct());
+        }
+        finally
+        {
+            NetworkManager.onServerFound -= told;
+        }
     }
 }

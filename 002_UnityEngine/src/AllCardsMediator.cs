@@ -124,8 +124,8 @@ public class AllCardsMediator : Mediator
 
     /// <summary>
     /// Stores the filter before the coroutine starts, because FilterQuery reads previousValue
-    /// rather than taking a parameter. If a query is already running, the new value is still stored
-    /// but no new query starts.
+    /// rather than taking a parameter. If a query is already running, the new value is stored and
+    /// queried when that one ends.
     /// </summary>
     private void UpdateCards(FilterValue value)
     {
@@ -235,6 +235,7 @@ public class AllCardsMediator : Mediator
         Debug.Log("filtering query");
         isCoroutineRunning = true;
         LoadingDisplay(true);
+        FilterValue queriedValue = previousValue;
 
         yield return StartCoroutine(CardDatabase.instance.filterListForMyCardsEnumerator(previousValue));
 
@@ -260,6 +261,8 @@ public class AllCardsMediator : Mediator
 
         LoadingDisplay(false);
         isCoroutineRunning = false;
+        if (previousValue != queriedValue)
+            StartCoroutine(FilterQuery());
 
     }
 

@@ -28,10 +28,8 @@ public class CoinAndCardBudgetCount : MonoBehaviour
             coinButton.onClick.RemoveAllListeners();
         if (cardButton)
             cardButton.onClick.RemoveAllListeners();
-        // Unsubscribes only while the database instance still exists, so the handler stays
-        // attached if the database is gone first.
-        if (CardDatabase.instance)
-            CardDatabase.onCardDatabaseUpdated -= CardDatabase_onCardDatabaseUpdated;
+        // The event is static, so the handler is removed even when the database is gone first.
+        CardDatabase.onCardDatabaseUpdated -= CardDatabase_onCardDatabaseUpdated;
     }
     private void CardDatabase_onCardDatabaseUpdated(List<CricketPlayer> cards)
     {

@@ -82,10 +82,13 @@ public class CricketPlayer : IEquatable<CricketPlayer>, IComparable<CricketPlaye
 
     public object Clone()
     {
-        // Names, team id and card count are not copied into the clone, and the bestBowling object
-        // is shared rather than copied.
+        // The bestBowling object is shared rather than copied.
         return new CricketPlayer
         {
+            numberOfCardsCount = numberOfCardsCount,
+            firstName = firstName,
+            lastName = lastName,
+            teamId = teamId,
             matches = matches,
             runs = runs,
             highestScore = highestScore,

@@ -27,12 +27,11 @@ public class GameConfig {
 		this.gameMode = gameMode;
 	}
 	/// <summary>
-	/// betType argument is ignored; the field is always set to BetType.Bet whatever is passed.
 	/// numberOfPlayers and gameLastSyncDate are left at their defaults.
 	/// </summary>
 	public GameConfig(BetType betType, int betValue, GameDifficultyMode gameDifficultyMode, GameMode gameMode, MatchType matchType, int numberOfCards) {
 		 
-		this.betType=BetType.Bet;
+		this.betType=betType;
 		this.betValue = betValue;
 		this.gameDifficultyMode = gameDifficultyMode;
 		this.gameMode = gameMode;

@@ -274,6 +274,7 @@ public class GameModeSelectionPanel : MonoBehaviour
         }
         canvasGroup.alpha = 1;
         target.localScale = Vector3.Lerp(fromScale, toScale, 1);
+        alphaLerp.alphaLerpValue = 1;
     }
 
     /// <summary>
@@ -297,6 +298,7 @@ public class GameModeSelectionPanel : MonoBehaviour
 
         target.localScale = Vector3.Lerp(toScale, fromScale, 1);
         canvasGroup.alpha = 0f;
+        alphaLerp.alphaLerpValue = 0;
         yield return 0;
 
         // The action runs before Destroy, in the same frame.

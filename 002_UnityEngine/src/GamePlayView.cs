@@ -343,7 +343,7 @@ public class GamePlayView : MonoBehaviour, IGamePlayView
                 continue;
 
             cards[i].transform.position = Vector3.Lerp(cardPositionPoint[i].transform.position, playersDeckPosition[winnerId].transform.position, cardsPositionSetupCurve.Evaluate(finalValue));
-            cards[i].transform.localScale = Vector3.Lerp(Vector3.one, playersDeckPosition[winnerId].transform.localScale, cardsPositionSetupCurve.Evaluate(finalValue));
+            cards[i].transform.localScale = Vector3.Lerp(Vector3.one, playersDeckPosition[winnerId].transform.localScale, getCardsFromPlayersDeckScaleAnimationCurve.Evaluate(finalValue));
         }
         GamePlayMediator.isGameCoroutineRunning = false;
     }
@@ -366,8 +366,8 @@ public class GamePlayView : MonoBehaviour, IGamePlayView
             yield return 0;
             time += Time.deltaTime * rate;
         }
-        // Alpha is computed here, but this final color is not assigned back to the image.
         color.a = Mathf.Lerp(0, 0.5f, setActive ? 1 : 0);
+        blackFadeImage.color = color;
         blackFadeImage.gameObject.SetActive(setActive);
     }
 

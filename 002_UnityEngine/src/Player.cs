@@ -47,9 +47,10 @@ public class Player {
 
     /// <summary>
     /// Players compare equal when their uniqueId strings match; name, turn order and other fields
-    /// are ignored.
+    /// are ignored. A null Player equals only null.
     /// </summary>
     public static bool operator == (Player lhs, Player rhs) {
+        if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null)) return ReferenceEquals(lhs, rhs);
         if (lhs.uniqueId == rhs.uniqueId) return true;
         return false;
     }

@@ -99,6 +99,7 @@ public class PlayerAllCardDeckView : Mediator
     {
         isCoroutineRunning = true;
         LoadingDisplay(true);
+        FilterValue queriedValue = previousValue;
         yield return StartCoroutine(CardDatabase.instance.filterListForMyDeckCardsListEnumerator(previousValue));
         filteredCards = cards = CardDatabase.instance.FilterListForMyDeckCards;
 
@@ -145,6 +146,9 @@ public class PlayerAllCardDeckView : Mediator
         LoadingDisplay(false);
         // Cleared last, so search input is not applied to a list that is still loading.
         isCoroutineRunning = false;
+        // A filter chosen while this query ran is queried now.
+        if (previousValue != queriedValue)
+            StartCoroutine(FilterQuery());
     }
 
     void CardsSwipe(List<CricketPlayer> cards)

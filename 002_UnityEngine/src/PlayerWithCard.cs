@@ -24,9 +24,10 @@ public class PlayerWithCard {
 
 
     /// <summary>
-    /// Compares only the wrapped players' uniqueId values.
+    /// Compares only the wrapped players' uniqueId values. A null PlayerWithCard equals only null.
     /// </summary>
     public static bool operator == (PlayerWithCard lhs, PlayerWithCard rhs) {
+        if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null)) return ReferenceEquals(lhs, rhs);
         if (lhs.player.uniqueId == rhs.player.uniqueId) return true;
         return false;
     }

@@ -47,7 +47,9 @@ public class ScrollManager : MonoBehaviour
         // The extra one covers a partly visible item at an edge. A viewport of 350 with offset 100
         // gives ceil(3.5) + 1 = 5.
         numberOfObjectsActiveInViewPort = Mathf.CeilToInt(widthOfViewPort / offset) + 1;
-        normalizedPositionForEachObject = 1f / ((float)numberOfObject - (float)numberOfObjectsActiveInViewPort - 1f);
+        // One child's share of the scroll range, content width less the viewport: with 10 children
+        // of 100 in a viewport of 350, 100 / 650.
+        normalizedPositionForEachObject = 1f / ((float)numberOfObject - widthOfViewPort / offset);
     }
     void OnEnable()
     {
@@ -80,11 +82,12 @@ public class ScrollManager : MonoBehaviour
             return;
         }
 
-        // Between the ends, a window of six children starting at floor(v.x * 10) is active. For
-        // example, v.x = 0.37 keeps children 3 to 8.
-        var rounder = Mathf.FloorToInt(v.x * 10);
+        // Between the ends, numberOfObjectsActiveInViewPort children from the first one in view
+        // are active. For example, 10 children of 100 in a viewport of 350 at v.x = 0.37 keep
+        // children 2 to 6.
+        var rounder = Mathf.FloorToInt(v.x / normalizedPositionForEachObject);
         var firstIndex = rounder;
-        var lastIndex = rounder + 5;
+        var lastIndex = rounder + (int)numberOfObjectsActiveInViewPort - 1;
         for (int i = 0; i < childs.Length; i++)
         {
             childs[i].gameObject.SetActive(i >= firstIndex && i <= lastIndex);

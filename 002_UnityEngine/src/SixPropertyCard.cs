@@ -37,6 +37,7 @@ public class SixPropertyCard : MonoBehaviour
         if (data != null)
         {
             _data = data;
+            this.GetComponent<Button>().interactable = true;
             // Same theme lookup as the ten-property card, using the medium six-attribute layout.
             themeData = GameManager.instance.cardColorThemeProperty[(int)_data.cardType].GetProperty((_data.matchType == MatchType.IPL), CardGraphicType.Medium6AttributeCard);
 

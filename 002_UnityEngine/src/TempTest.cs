@@ -59,7 +59,7 @@ public class TempTest : MonoBehaviour {
         if (areAllSame)
         {
             Logger.Log("All Same Current Player winner");
-            Logger.Log(currentPlayer.currentActiveCard.bestBowling.value + "Player :" + playersToCompare.IndexOf(currentPlayer));
+            Logger.Log(currentPlayer.currentActiveCard.matches.value + "Player :" + playersToCompare.IndexOf(currentPlayer));
             return;
         }
         // Max is re-evaluated for every element the Where visits.
@@ -68,18 +68,18 @@ public class TempTest : MonoBehaviour {
         {
             if (first.Any(h => h == currentPlayer))
             {
-                Logger.Log(currentPlayer.currentActiveCard.bestBowling.value + "Player :" + playersToCompare.IndexOf(currentPlayer));
+                Logger.Log(currentPlayer.currentActiveCard.matches.value + "Player :" + playersToCompare.IndexOf(currentPlayer));
                 return;
             }
             else
             {
                 var f = first.Random();
-                Logger.Log(f.currentActiveCard.bestBowling.value + "Player Random :" + playersToCompare.IndexOf(f));
+                Logger.Log(f.currentActiveCard.matches.value + "Player Random :" + playersToCompare.IndexOf(f));
             }
         }
         else
         {
-            Logger.Log(first[0].currentActiveCard.bestBowling.value + "Player :" + playersToCompare.IndexOf(first[0]));
+            Logger.Log(first[0].currentActiveCard.matches.value + "Player :" + playersToCompare.IndexOf(first[0]));
         }
     }
 

@@ -63,5 +63,6 @@ public class TestData1 : MonoBehaviour
 
             }
         }
+        request.Dispose();
     }
 }

@@ -69,6 +69,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The stand-in holds no native request: the response was read and let go in Fetch.</summary>
+        public void Dispose() { }
+
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
     }
 }

@@ -124,11 +124,16 @@ namespace TAG.LocalNetwork.Peer2Peer
         }
         private void Update()
         {
-            if (isNewServerFound)
+            // Replies are added on a pool thread; each frame tells every server found so far.
+            lock (localServers)
             {
-                isNewServerFound = false;
-                if (onServerFound != null && localServers.Count > 0)
-                    onServerFound(localServers[localServers.Count - 1]);
+                if (isNewServerFound)
+                {
+                    isNewServerFound = false;
+                    if (onServerFound != null)
+                        foreach (Server server in localServers.ToArray())
+                            onServerFound(server);
+                }
             }
         }
         public bool isNetActive()
@@ -193,12 +198,14 @@ namespace TAG.LocalNetwork.Peer2Peer
             receiveData = Encoding.ASCII.GetString(receiveBytes);
             Logger.Log("AP: " + e.Port);
             Server s = new Server(receiveData, e.Address.ToString(), e.Port);
-            localServers.Add(s);
-            isNewServerFound = true;
+            lock (localServers)
+            {
+                localServers.Add(s);
+                isNewServerFound = true;
+            }
             Logger.Log("Server responded to find server message over broadcast listener");
-            // do not forget to close client!!
-            u.Close();
-            Logger.Log("Broadcast listener closed");
+            // keep listening, so every server that answers is heard until the listener is stopped
+            u.BeginReceive(new AsyncCallback(ListenServerCallback), ar.AsyncState);
         }
         public void StopBroadcastListener()
         {
@@ -308,7 +315,8 @@ namespace TAG.LocalNetwork.Peer2Peer
         public void RefreshServers(int pNo = 15001)
         {
             listenPort = pNo;
-            localServers.Clear();
+            lock (localServers)
+                localServers.Clear();
             StopBroadcastListener();
             ListenServer();
             FindServer();
