@@ -319,11 +319,11 @@ public class AllCardsMediator : Mediator
             if (cards.Count > 0)
             {
 
-                var q = cards.Where(c => c.name.Contains(inputField.text, StringComparison.OrdinalIgnoreCase)).ToList();
+                var matchingCards = cards.Where(c => c.name.Contains(inputField.text, StringComparison.OrdinalIgnoreCase)).ToList();
                 // If no name matches, the list shown for the previous keystroke stays on screen.
-                if (q.Count > 0)
+                if (matchingCards.Count > 0)
                 {
-                    CardsSwipe(q);
+                    CardsSwipe(matchingCards);
 
                 }
             }

@@ -51,7 +51,7 @@ public class AllCardsView : MonoBehaviour
         deckItemViewList.Clear();
         foreach (var item in data)
         {
-            DeckItemView view = Instantiate(prefab) as DeckItemView;
+            DeckItemView view = Instantiate(prefab);
             view.transform.SetParent(ScrollTransform, false);
             view.transform.localScale = Vector3.one;
             view.SetData(item);
@@ -71,7 +71,7 @@ public class AllCardsView : MonoBehaviour
         deckItemViewList.Clear();
         foreach (var item in data)
         {
-            DeckItemView view = Instantiate(prefab) as DeckItemView;
+            DeckItemView view = Instantiate(prefab);
             view.transform.SetParent(ScrollTransform, false);
             view.transform.localScale = Vector3.one;
             view.SetData(item);
@@ -84,7 +84,7 @@ public class AllCardsView : MonoBehaviour
 
     public void Add(CricketPlayer data)
     {
-        DeckItemView view = Instantiate(prefab) as DeckItemView;
+        DeckItemView view = Instantiate(prefab);
         view.transform.SetParent(ScrollTransform, false);
         view.transform.localScale = Vector3.one;
         view.SetData(data);

@@ -19,9 +19,9 @@ public class CheckBox : MonoBehaviour {
       Debug.LogWarning("Please Add reference of CheckBoxGroup into this", this);
     }
   }
-  void OnValueChange(bool arg0) {
+  void OnValueChange(bool isOn) {
     if (group != null)
-      group.Notify(arg0, toggle);
+      group.Notify(isOn, toggle);
   }
 
 

@@ -24,12 +24,12 @@ public class CheckBoxGroup : MonoBehaviour {
   /// If a change leaves every toggle off, the changed toggle is switched back on. That raises
   /// onValueChanged again, which returns here with one toggle on and stops.
   /// </summary>
-  internal void Notify(bool arg0, Toggle toggle) {
-    bool isFalse = false;
+  internal void Notify(bool value, Toggle toggle) {
+    bool anyOn = false;
     foreach (var item in toggles) {
-      isFalse = isFalse || item.isOn;
+      anyOn = anyOn || item.isOn;
     }
-    if (!isFalse)
+    if (!anyOn)
       toggle.isOn = !toggle.isOn;
   }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Debugger : MonoBehaviour {
   public bool isLogEnable = true;
-  FileWriteLogger fl;
+  FileWriteLogger fileLogger;
 
   public LogType FilterLogType;
   // Use this for initialization

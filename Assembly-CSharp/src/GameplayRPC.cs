@@ -81,9 +81,9 @@ public class GamePlayRpc : MonoBehaviour
             networkView.RPC("RpcOnPropertyClicked", RPCMode.Others, JsonConvert.SerializeObject(type), GameManager.instance.CurrentActivePlayer.player.uniqueId);
         }
     }
-    public void RpcToOtherForNextTurn(int index, PlayerWithCard p)
+    public void RpcToOtherForNextTurn(int index, PlayerWithCard currentPlayer)
     {
-        networkView.RPC("OnNextTurn", RPCMode.All, index, p.player.uniqueId);
+        networkView.RPC("OnNextTurn", RPCMode.All, index, currentPlayer.player.uniqueId);
     }
     public void RpcForTimeOut()
     {

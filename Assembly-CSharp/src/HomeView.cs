@@ -163,7 +163,7 @@ public class HomeView : MonoBehaviour {
     {
         isSettingOn = true;
         SoundManager.Instance.PlayButtonTapSound();
-        GameObject go = (GameObject) Instantiate(Resources.Load("Panel-SettingPopup 1")) as GameObject;
+        GameObject go = Instantiate(Resources.Load("Panel-SettingPopup 1")) as GameObject;
         go.transform.SetParent(transform, false);
         go.transform.localScale = Vector3.one;
         go.GetComponent<SettingView>().OnShow();
@@ -267,18 +267,18 @@ public class HomeView : MonoBehaviour {
             
 
             List<CricketPlayer> playerForWon = CardDatabase.instance.RandomCardForPurchase(cardType);
-            CricketPlayer p = Utility.Random(playerForWon);
+            CricketPlayer wonCard = Utility.Random(playerForWon);
 
-            if (!CardDatabase.instance.MyCards.Contains(p))
+            if (!CardDatabase.instance.MyCards.Contains(wonCard))
             {
-                CardDatabase.instance.MyCards.Add(p);
+                CardDatabase.instance.MyCards.Add(wonCard);
             }
             else
             {
-                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(p.uniqueId)).numberOfCardsCount += 1;
+                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(wonCard.uniqueId)).numberOfCardsCount += 1;
             }
             
-            string msg = "YOU GET " + cardType.ToString() + " Card " + p.firstName;
+            string msg = "YOU GET " + cardType.ToString() + " Card " + wonCard.firstName;
             UIManager.instance.Show("THANK YOU", msg.ToUpper(), CardDatabase.instance.SaveMyCards, "OK");
         }
         else

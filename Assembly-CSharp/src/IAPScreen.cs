@@ -107,30 +107,30 @@ public class IAPScreen : Mediator
     {
         List<CricketPlayer> cardForWon = new List<CricketPlayer>();
         List<CricketPlayer> playerForWon = CardDatabase.instance.RandomCardForPurchase(platinumPurchase.matchType, CardType.Platinum);
-        CricketPlayer p = Utility.Random(playerForWon);
+        CricketPlayer card = Utility.Random(playerForWon);
 
         for (int i = 0; i < platinumPurchase.platinumCards; i++)
         {
-            for (int j = 0; CardDatabase.instance.MyCards.Contains(p) && j < 50; j++)
+            for (int j = 0; CardDatabase.instance.MyCards.Contains(card) && j < 50; j++)
             {
-                p = Utility.Random(playerForWon);
+                card = Utility.Random(playerForWon);
             }
-            if (p != null)
+            if (card != null)
             {
-                cardForWon.Add(p);
+                cardForWon.Add(card);
             }
             for (int copyIndex = 0; copyIndex < platinumPurchase.noOfCopy; copyIndex++)
             {
-                if (p != null)
+                if (card != null)
                 {
-                    if (!CardDatabase.instance.MyCards.Contains(p))
+                    if (!CardDatabase.instance.MyCards.Contains(card))
                     {
-                        CardDatabase.instance.MyCards.Add(p);
+                        CardDatabase.instance.MyCards.Add(card);
                     }
                     else
                     {
-                        LoggerDLL.Logger.LogError("counter ++" + p.name);
-                        CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(p.uniqueId)).numberOfCardsCount += 1;
+                        LoggerDLL.Logger.LogError("counter ++" + card.name);
+                        CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(card.uniqueId)).numberOfCardsCount += 1;
                     }
                 }
                 else
@@ -242,23 +242,23 @@ public class IAPScreen : Mediator
     //Buying Cards Stuff
     private void AddNewCardsIntoPlayerCards(IapPack iapPack)
     {
-        CricketPlayer p;
+        CricketPlayer card;
 
         List<CricketPlayer> cardForWon = new List<CricketPlayer>();
         List<CricketPlayer> playerForWon = CardDatabase.instance.RandomCardForPurchase(iapPack.matchType, CardType.Silver);
 
         for (int i = 0; i < iapPack.silverCards; i++)
         {
-            p = Utility.Random(playerForWon);
-            cardForWon.Add(p);
-            if (!CardDatabase.instance.MyCards.Contains(p))
+            card = Utility.Random(playerForWon);
+            cardForWon.Add(card);
+            if (!CardDatabase.instance.MyCards.Contains(card))
             {
-                CardDatabase.instance.MyCards.Add(p);
+                CardDatabase.instance.MyCards.Add(card);
             }
             else
             {
-                LoggerDLL.Logger.LogError("counter ++" + p.name);
-                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(p.uniqueId)).numberOfCardsCount += 1;
+                LoggerDLL.Logger.LogError("counter ++" + card.name);
+                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(card.uniqueId)).numberOfCardsCount += 1;
             }
         }
 
@@ -266,16 +266,16 @@ public class IAPScreen : Mediator
 
         for (int i = 0; i < iapPack.goldCards; i++)
         {
-            p = Utility.Random(playerForWon);
-            cardForWon.Add(p);
-            if (!CardDatabase.instance.MyCards.Contains(p))
+            card = Utility.Random(playerForWon);
+            cardForWon.Add(card);
+            if (!CardDatabase.instance.MyCards.Contains(card))
             {
-                CardDatabase.instance.MyCards.Add(p);
+                CardDatabase.instance.MyCards.Add(card);
             }
             else
             {
-                LoggerDLL.Logger.LogError("counter ++" + p.name);
-                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(p.uniqueId)).numberOfCardsCount += 1;
+                LoggerDLL.Logger.LogError("counter ++" + card.name);
+                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(card.uniqueId)).numberOfCardsCount += 1;
             }
         }
 
@@ -283,16 +283,16 @@ public class IAPScreen : Mediator
 
         for (int i = 0; i < iapPack.bronzeCards; i++)
         {
-            p = Utility.Random(playerForWon);
-            cardForWon.Add(p);
-            if (!CardDatabase.instance.MyCards.Contains(p))
+            card = Utility.Random(playerForWon);
+            cardForWon.Add(card);
+            if (!CardDatabase.instance.MyCards.Contains(card))
             {
-                CardDatabase.instance.MyCards.Add(p);
+                CardDatabase.instance.MyCards.Add(card);
             }
             else
             {
-                LoggerDLL.Logger.LogError("counter ++" + p.name);
-                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(p.uniqueId)).numberOfCardsCount += 1;
+                LoggerDLL.Logger.LogError("counter ++" + card.name);
+                CardDatabase.instance.MyCards.Single(x => x.uniqueId.Equals(card.uniqueId)).numberOfCardsCount += 1;
             }
         }
         CardDatabase.instance.SaveMyCards();

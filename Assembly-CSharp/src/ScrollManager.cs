@@ -49,7 +49,7 @@ public class ScrollManager : MonoBehaviour
         numberOfObjectsActiveInViewPort = Mathf.CeilToInt(widthOfViewPort / offset) + 1;
         // One child's share of the scroll range, content width less the viewport: with 10 children
         // of 100 in a viewport of 350, 100 / 650.
-        normalizedPositionForEachObject = 1f / ((float)numberOfObject - widthOfViewPort / offset);
+        normalizedPositionForEachObject = 1f / (numberOfObject - widthOfViewPort / offset);
     }
     void OnEnable()
     {
@@ -60,12 +60,12 @@ public class ScrollManager : MonoBehaviour
         scrollRect.onValueChanged.RemoveListener(OnValueChange);
     }
 
-    private void OnValueChange(Vector2 v)
+    private void OnValueChange(Vector2 normalizedPosition)
     {
-        Logger.Log(v.x);
+        Logger.Log(normalizedPosition.x);
         // At either end of the scroll, the leading or trailing numberOfObjectsActiveInViewPort
         // children stay active and the rest are hidden.
-        if (v.x <= 0)
+        if (normalizedPosition.x <= 0)
         {
             for (int i = 0; i < childs.Length; i++)
             {
@@ -73,7 +73,7 @@ public class ScrollManager : MonoBehaviour
             }
             return;
         }
-        if (v.x >= 1)
+        if (normalizedPosition.x >= 1)
         {
             for (int i = childs.Length - 1; i >= 0; i--)
             {
@@ -83,9 +83,9 @@ public class ScrollManager : MonoBehaviour
         }
 
         // Between the ends, numberOfObjectsActiveInViewPort children from the first one in view
-        // are active. For example, 10 children of 100 in a viewport of 350 at v.x = 0.37 keep
+        // are active. For example, 10 children of 100 in a viewport of 350 at normalizedPosition.x = 0.37 keep
         // children 2 to 6.
-        var rounder = Mathf.FloorToInt(v.x / normalizedPositionForEachObject);
+        var rounder = Mathf.FloorToInt(normalizedPosition.x / normalizedPositionForEachObject);
         var firstIndex = rounder;
         var lastIndex = rounder + (int)numberOfObjectsActiveInViewPort - 1;
         for (int i = 0; i < childs.Length; i++)

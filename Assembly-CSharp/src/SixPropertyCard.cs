@@ -84,16 +84,16 @@ public class SixPropertyCard : MonoBehaviour
 
         // Relies on child 1 being the card-type text and child 2 the card-name text, each with an
         // Outline.
-        Text component1 = base.transform.GetChild(1).gameObject.GetComponent<Text>();
-        component1.color = themeData.fontThemePropertyForCardType.TextColor;
-        component1.alignment = themeData.fontThemePropertyForCardType.TextAlignment;
-        component1.fontSize = themeData.fontThemePropertyForCardType.FontSize;
-        component1.gameObject.GetComponent<Outline>().effectColor = themeData.fontThemePropertyForCardType.BorderColor;
-        Text component2 = base.transform.GetChild(2).gameObject.GetComponent<Text>();
-        component2.color = themeData.fontThemePropertyForCardName.TextColor;
-        component2.alignment = themeData.fontThemePropertyForCardName.TextAlignment;
-        component2.fontSize = themeData.fontThemePropertyForCardName.FontSize;
-        component2.gameObject.GetComponent<Outline>().effectColor = themeData.fontThemePropertyForCardName.BorderColor;
+        Text cardTypeLabel = base.transform.GetChild(1).gameObject.GetComponent<Text>();
+        cardTypeLabel.color = themeData.fontThemePropertyForCardType.TextColor;
+        cardTypeLabel.alignment = themeData.fontThemePropertyForCardType.TextAlignment;
+        cardTypeLabel.fontSize = themeData.fontThemePropertyForCardType.FontSize;
+        cardTypeLabel.gameObject.GetComponent<Outline>().effectColor = themeData.fontThemePropertyForCardType.BorderColor;
+        Text cardNameLabel = base.transform.GetChild(2).gameObject.GetComponent<Text>();
+        cardNameLabel.color = themeData.fontThemePropertyForCardName.TextColor;
+        cardNameLabel.alignment = themeData.fontThemePropertyForCardName.TextAlignment;
+        cardNameLabel.fontSize = themeData.fontThemePropertyForCardName.FontSize;
+        cardNameLabel.gameObject.GetComponent<Outline>().effectColor = themeData.fontThemePropertyForCardName.BorderColor;
     }
 
     public void DisplaySignForDeckCards(bool value)

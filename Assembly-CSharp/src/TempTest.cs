@@ -134,8 +134,8 @@ public class TempTest : MonoBehaviour {
     private void CompareIt(BestBowlingProperty bestBowling, CardDataWithProperty data, List<PlayerWithCard> playersToCompare)
     {
         List<PlayerWithCard> resultCards;
-        BestBowling b = playersToCompare.First().currentActiveCard.bestBowling.value;
-        var areAllSame = playersToCompare.All(x => x.currentActiveCard.bestBowling.value == b);
+        BestBowling bestBowlingValue = playersToCompare.First().currentActiveCard.bestBowling.value;
+        var areAllSame = playersToCompare.All(x => x.currentActiveCard.bestBowling.value == bestBowlingValue);
         if (areAllSame)
         {
             Logger.Log("All Same Current Player winner");
@@ -149,7 +149,7 @@ public class TempTest : MonoBehaviour {
             resultCards = playersToCompare.Where(f => f.currentActiveCard.bestBowling.value.wickets == playersToCompare.Max(p => p.currentActiveCard.bestBowling.value.wickets)).ToList();
             if (resultCards.Count > 1)
             {
-                List<PlayerWithCard> first = resultCards.Where(f2 => f2.currentActiveCard.bestBowling.value.runs == resultCards.Min(f5 => f5.currentActiveCard.bestBowling.value.runs)).ToList();
+                List<PlayerWithCard> first = resultCards.Where(f => f.currentActiveCard.bestBowling.value.runs == resultCards.Min(p => p.currentActiveCard.bestBowling.value.runs)).ToList();
                 if (first.Count > 1)
                 {
                     if (first.Any(h => h == currentPlayer))
@@ -179,7 +179,7 @@ public class TempTest : MonoBehaviour {
             areAllSame = playersToCompare.All(c => c.currentActiveCard.bestBowling.value.wickets == 0);
             if (areAllSame)
             {
-                resultCards = playersToCompare.Where(f2 => f2.currentActiveCard.bestBowling.value.runs == playersToCompare.Where(v => v.currentActiveCard.bestBowling.value.runs != 0).Min(f5 => f5.currentActiveCard.bestBowling.value.runs)).ToList();
+                resultCards = playersToCompare.Where(f => f.currentActiveCard.bestBowling.value.runs == playersToCompare.Where(v => v.currentActiveCard.bestBowling.value.runs != 0).Min(p => p.currentActiveCard.bestBowling.value.runs)).ToList();
                 if (resultCards.Count > 1)
                 {
                     if (resultCards.Any(h => h == currentPlayer))

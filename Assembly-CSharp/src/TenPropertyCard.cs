@@ -36,7 +36,7 @@ public class TenPropertyCard : MonoBehaviour
     /// </summary>
     void ScrollCellIndex(int idx)
     {
-        string tmp = idx.ToString();
+        string cellName = idx.ToString();
         // When the all-cards screen is inactive, the card is taken from the deck view's filtered
         // list instead.
         if(UIManager.instance.allCardsMediator.GetComponent<AllCardsMediator>().gameObject.activeInHierarchy)
@@ -65,7 +65,7 @@ public class TenPropertyCard : MonoBehaviour
             SetInfo(data, isOwn);
         }
         // The GameObject is renamed to the index, for example "7", after the data is set.
-        this.gameObject.name = tmp;
+        this.gameObject.name = cellName;
     }
     public void SetInfo(CricketPlayer data, bool isOwn)
     {

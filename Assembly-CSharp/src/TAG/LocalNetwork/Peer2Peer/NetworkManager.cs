@@ -19,11 +19,11 @@ namespace TAG.LocalNetwork.Peer2Peer
         public string name;
         public string address;
         public int port;
-        public Server(string n, string a, int p)
+        public Server(string serverName, string serverAddress, int serverPort)
         {
-            name = n;
-            address = a;
-            port = p;
+            name = serverName;
+            address = serverAddress;
+            port = serverPort;
         }
 
         public override string ToString()
@@ -57,10 +57,10 @@ namespace TAG.LocalNetwork.Peer2Peer
         public bool LANOnly = true;
         public string broadcastAddress = IPAddress.Broadcast.ToString();
         public UdpClient clientUDP;
-        IPEndPoint ep1;
-        UdpClient uc1;
-        UdpState us1;
-        AsyncCallback ac1;
+        IPEndPoint listenEndPoint;
+        UdpClient listenClient;
+        UdpState listenState;
+        AsyncCallback listenCallback;
 
         private List<Server> localServers = new List<Server>();
         #region NetworkEvents
@@ -191,21 +191,21 @@ namespace TAG.LocalNetwork.Peer2Peer
         public void ListenServerCallback(IAsyncResult ar)
         {
             // get client, remoteendpoint from asyncstate, get message from receive
-            UdpClient u = ((UdpState)(ar.AsyncState)).u;
-            IPEndPoint e = ((UdpState)(ar.AsyncState)).e;
+            UdpClient udpClient = ((UdpState)(ar.AsyncState)).u;
+            IPEndPoint remoteEndPoint = ((UdpState)(ar.AsyncState)).e;
             Byte[] receiveBytes;
-            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; } catch (SocketException) { return; }
+            try { receiveBytes = udpClient.EndReceive(ar, ref remoteEndPoint); } catch (ObjectDisposedException) { return; } catch (SocketException) { return; }
             receiveData = Encoding.ASCII.GetString(receiveBytes);
-            Logger.Log("AP: " + e.Port);
-            Server s = new Server(receiveData, e.Address.ToString(), e.Port);
+            Logger.Log("AP: " + remoteEndPoint.Port);
+            Server server = new Server(receiveData, remoteEndPoint.Address.ToString(), remoteEndPoint.Port);
             lock (localServers)
             {
-                localServers.Add(s);
+                localServers.Add(server);
                 isNewServerFound = true;
             }
             Logger.Log("Server responded to find server message over broadcast listener");
             // keep listening, so every server that answers is heard until the listener is stopped
-            u.BeginReceive(new AsyncCallback(ListenServerCallback), ar.AsyncState);
+            udpClient.BeginReceive(new AsyncCallback(ListenServerCallback), ar.AsyncState);
         }
         public void StopBroadcastListener()
         {
@@ -219,8 +219,8 @@ namespace TAG.LocalNetwork.Peer2Peer
 
             if (Network.isServer)
             {
-                if (uc1 != null)
-                    uc1.Close();
+                if (listenClient != null)
+                    listenClient.Close();
                 Network.Disconnect();
             }
             else
@@ -235,16 +235,16 @@ namespace TAG.LocalNetwork.Peer2Peer
         {
 
         }
-        public void ListenForClients(string g, int listeningPort = 15000)
+        public void ListenForClients(string gameName, int listeningPort = 15000)
         {
-            ep1 = new IPEndPoint(IPAddress.Any, listeningPort);
-            uc1 = new UdpClient(ep1);
-            us1 = new UdpState();
-            us1.e = ep1;
-            us1.u = uc1;
-            ac1 = new AsyncCallback(ListenForClientsCallback);
-            uc1.BeginReceive(ac1, us1);
-            multiGameName = g;
+            listenEndPoint = new IPEndPoint(IPAddress.Any, listeningPort);
+            listenClient = new UdpClient(listenEndPoint);
+            listenState = new UdpState();
+            listenState.e = listenEndPoint;
+            listenState.u = listenClient;
+            listenCallback = new AsyncCallback(ListenForClientsCallback);
+            listenClient.BeginReceive(listenCallback, listenState);
+            multiGameName = gameName;
             NetworkManager.waitingResponse = true;
             Logger.Log("Server listening port opened");
         }
@@ -253,10 +253,10 @@ namespace TAG.LocalNetwork.Peer2Peer
         {
             Logger.Log("Client message received on server listening port");
             // get clientendpoint from asyncstate, get clientport from receive call
-            UdpClient u = ((UdpState)(ar.AsyncState)).u;
-            IPEndPoint e = ((UdpState)(ar.AsyncState)).e;
+            UdpClient udpClient = ((UdpState)(ar.AsyncState)).u;
+            IPEndPoint remoteEndPoint = ((UdpState)(ar.AsyncState)).e;
             Byte[] receiveBytes;
-            try { receiveBytes = u.EndReceive(ar, ref e); } catch (ObjectDisposedException) { return; } catch (SocketException) { return; } // closing the port ends the receive with one of these
+            try { receiveBytes = udpClient.EndReceive(ar, ref remoteEndPoint); } catch (ObjectDisposedException) { return; } catch (SocketException) { return; } // closing the port ends the receive with one of these
             if (receiveBytes != null && receiveBytes.Length >= sizeof(int))
             {
                 int requestedPort = BitConverter.ToInt32(receiveBytes, 0);
@@ -270,8 +270,8 @@ namespace TAG.LocalNetwork.Peer2Peer
                     Byte[] sendBytes = Encoding.ASCII.GetBytes(sentData);
                     // same efficient way to respond back to sender:
                     UdpClient sendudp = new UdpClient();
-                    IPEndPoint cl = new IPEndPoint(e.Address, clientPort);
-                    sendudp.BeginSend(sendBytes, sendBytes.Length, cl, new AsyncCallback(RespondClientCallback), sendudp);
+                    IPEndPoint clientEndPoint = new IPEndPoint(remoteEndPoint.Address, clientPort);
+                    sendudp.BeginSend(sendBytes, sendBytes.Length, clientEndPoint, new AsyncCallback(RespondClientCallback), sendudp);
                 }
                 else
                     Logger.Log("Client message ignored: port out of range");
@@ -279,7 +279,7 @@ namespace TAG.LocalNetwork.Peer2Peer
             else
                 Logger.Log("Client message ignored: too short");
             // reopen the listening port so the server keeps answering future requests
-            u.Close();
+            udpClient.Close();
             Logger.Log("server listening port closed");
             ListenForClients(multiGameName, 15000);
             NetworkManager.waitingResponse = true;
@@ -321,11 +321,11 @@ namespace TAG.LocalNetwork.Peer2Peer
             ListenServer();
             FindServer();
         }
-        private void AddLocalServer(string n, string a, int port)
+        private void AddLocalServer(string serverName, string serverAddress, int port)
         {
-            Server s = new Server(n, a, port);
-            localServers.Add(s);
-            Logger.Log(s);
+            Server server = new Server(serverName, serverAddress, port);
+            localServers.Add(server);
+            Logger.Log(server);
             isNewServerFound = true;
         }
         public void ClearLocalServer()
