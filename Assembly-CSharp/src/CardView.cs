@@ -227,7 +227,7 @@ public class CardView : MonoBehaviour
             // When isCardActive is false the set is dropped and only an error is logged.
             if (isCardActive)
             {
-                StartCoroutine(ShowDataIenumerator(ChangeSprite, value, 0.2f, doRotate));
+                StartCoroutine(ShowDataIenumerator(ChangeSprite, value, Constants.ROTATE_CARDS, doRotate));
             }
             else
             {

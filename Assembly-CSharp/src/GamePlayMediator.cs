@@ -160,7 +160,7 @@ public class GamePlayMediator : Mediator
     IEnumerator AnimationPlayWait()
     {
         gamePlayView.HighLightCurrentActivePlayer(GameManager.instance.CurrentActivePlayer, false, GameManager.instance.gameConfig.gameMode);
-        CardZoom(false,0.8f);
+        CardZoom(false,Constants.CURRENT_PLAYER_CARD_ZOOM);
 
         yield return new WaitForSeconds(0.9f);
 
@@ -169,7 +169,7 @@ public class GamePlayMediator : Mediator
 
         gamePlayView.StartHighlight();
         gamePlayView.infoMsgText.text = GameManager.instance.IsYouAreWinner() ? "Win" : "Loose";
-        yield return new WaitForSeconds(3f);
+        yield return new WaitForSeconds(Constants.DISPLAY_ALL_CARDS);
 
 
         gamePlayView.HideAttributeValue();
@@ -329,12 +329,12 @@ public class GamePlayMediator : Mediator
         // or appears more than once.
         string guid = MultiPlayerManager.instance.tempIndexForPlayers[player.ToString()];
         
-        PlayerWithCard temp = GameManager.instance.players.Single(x => x.player.uniqueId.Equals(guid));
+        PlayerWithCard disconnectedPlayer = GameManager.instance.players.Single(x => x.player.uniqueId.Equals(guid));
         
         Debug.Log("Yeeee player disconnected :)");
         // When only two players remain, or the host leaves, the match cannot go on and ends for
         // everyone. Otherwise the player is removed and the match continues.
-        if ((GameManager.instance.players.Count(x => x.IsPlayerActive) == 2) || temp.IsServer)//When player only have two players and connection is lost or host is lost == OUT FROM GAME
+        if ((GameManager.instance.players.Count(x => x.IsPlayerActive) == 2) || disconnectedPlayer.IsServer)//When player only have two players and connection is lost or host is lost == OUT FROM GAME
         {
             Time.timeScale = 0;
             UIManager.instance.Show("OPPS", "OTHER PLAYER DISCONNECTED",(() =>
@@ -385,8 +385,7 @@ public class GamePlayMediator : Mediator
     internal void RemovePlayer(string id)
     {
         Debug.Log("remove player :)");
-        List<PlayerWithCard> temp = GameManager.instance.players;
-        PlayerWithCard removeTihsPlayer = temp.Single(x => x.player.uniqueId.Equals(id));
+        PlayerWithCard removeTihsPlayer = GameManager.instance.players.Single(x => x.player.uniqueId.Equals(id));
         // Stops any reveal or turn sequence already running so the skip sequence runs alone.
         StopAllCoroutines();
         StartCoroutine(SkipTurnForDisconnectedPlayer(removeTihsPlayer));
@@ -404,7 +403,7 @@ public class GamePlayMediator : Mediator
         if (isGameCardZoomActive)
         {
             gamePlayView.HighLightCurrentActivePlayer(GameManager.instance.CurrentActivePlayer, false, GameManager.instance.gameConfig.gameMode);
-            CardZoom(false, 0.8f);
+            CardZoom(false, Constants.CURRENT_PLAYER_CARD_ZOOM);
 
             yield return new WaitForSeconds(0.9f);
 
@@ -414,7 +413,7 @@ public class GamePlayMediator : Mediator
 
             yield return new WaitForSeconds(1f);
 
-            gamePlayView.GetCardsFormDecks(false, 0.8f);
+            gamePlayView.GetCardsFormDecks(false, Constants.DISTRIBUTION_ANIMATION);
             yield return new WaitForSeconds(0.9f);
 
         }
@@ -470,7 +469,7 @@ public class GamePlayMediator : Mediator
 
         //for auto skip turn
         gamePlayView.HighLightCurrentActivePlayer(GameManager.instance.CurrentActivePlayer, false, GameManager.instance.gameConfig.gameMode);
-        CardZoom(false, 0.8f);
+        CardZoom(false, Constants.CURRENT_PLAYER_CARD_ZOOM);
 
         yield return new WaitForSeconds(0.9f);
 
@@ -479,7 +478,7 @@ public class GamePlayMediator : Mediator
         gamePlayView.ShowAllCards(false);
 
         yield return new WaitForSeconds(1f);
-        gamePlayView.GetCardsFormDecks(false, 0.8f);
+        gamePlayView.GetCardsFormDecks(false, Constants.DISTRIBUTION_ANIMATION);
         yield return new WaitForSeconds(0.9f);
 
 
