@@ -531,14 +531,14 @@ public class CardPropertyComparator : MonoBehaviour {
 
 		// If any card has at least one wicket, most wickets wins. Among cards tied on wickets,
 		// fewest runs conceded wins. Example: 5/30, 5/25 and 4/10 give the round to 5/25.
-		if (playersToCompare.Any(c=>!(c.currentActiveCard.bestBowling.value.wickets == 0)))
+		if (playersToCompare.Any(c=>c.currentActiveCard.bestBowling.value.wickets != 0))
 		{
 			resultCards = playersToCompare.Where(f => f.currentActiveCard.bestBowling.value.wickets == playersToCompare.Max(p => p.currentActiveCard.bestBowling.value.wickets)).ToList();
 			if (resultCards.Count > 1)
 			{
 				// This only runs when several cards share the top wicket count. The runs minimum
 				// is taken over those cards alone, not over everyone.
-				List<PlayerWithCard> min = resultCards.Where(f2 => f2.currentActiveCard.bestBowling.value.runs == resultCards.Min(f5 => f5.currentActiveCard.bestBowling.value.runs)).ToList();
+				List<PlayerWithCard> min = resultCards.Where(f => f.currentActiveCard.bestBowling.value.runs == resultCards.Min(p => p.currentActiveCard.bestBowling.value.runs)).ToList();
 				if (min.Count > 1)
 				{
 					if (min.Any(h => h == currentPlayer))
@@ -575,7 +575,7 @@ public class CardPropertyComparator : MonoBehaviour {
 			// If every card has zero runs, the inner Where is empty and Min on an empty float or
 			// int sequence throws. The all-same check above returns first only when the whole
 			// BestBowling values match.
-			resultCards = playersToCompare.Where(f2 => f2.currentActiveCard.bestBowling.value.runs == playersToCompare.Where(v => !(v.currentActiveCard.bestBowling.value.runs == 0)).Min(f5 => f5.currentActiveCard.bestBowling.value.runs)).ToList();
+			resultCards = playersToCompare.Where(f => f.currentActiveCard.bestBowling.value.runs == playersToCompare.Where(v => v.currentActiveCard.bestBowling.value.runs != 0).Min(p => p.currentActiveCard.bestBowling.value.runs)).ToList();
 			if (resultCards.Count > 1)
 			{
 				if (resultCards.Any(h => h == currentPlayer))
@@ -635,10 +635,10 @@ public class CardPropertyComparator : MonoBehaviour {
 		}
 		// The minimum is taken only over non-zero averages, so a zero never wins the round.
 		// Example: 24.5, 0 and 31.2 give the round to 24.5.
-		if (playersToCompare.Any(c => !(c.currentActiveCard.bowlingAverage.value == 0)))
+		if (playersToCompare.Any(c => c.currentActiveCard.bowlingAverage.value != 0))
 		{
 			// The list is named max but holds the cards with the lowest non-zero value.
-			List<PlayerWithCard> max = playersToCompare.Where(f2 => f2.currentActiveCard.bowlingAverage.value == playersToCompare.Where(v => !(v.currentActiveCard.bowlingAverage.value == 0)).Min(f5 => f5.currentActiveCard.bowlingAverage.value)).ToList();
+			List<PlayerWithCard> max = playersToCompare.Where(f => f.currentActiveCard.bowlingAverage.value == playersToCompare.Where(v => v.currentActiveCard.bowlingAverage.value != 0).Min(p => p.currentActiveCard.bowlingAverage.value)).ToList();
 			if (max.Count > 1)
 			{
 				if (max.Any(h => h == currentPlayer))
@@ -689,11 +689,11 @@ public class CardPropertyComparator : MonoBehaviour {
 			OnComparasionDone();
 			return;
 		}
-		if (playersToCompare.Any(c => !(c.currentActiveCard.economy.value == 0)))
+		if (playersToCompare.Any(c => c.currentActiveCard.economy.value != 0))
 		{
 			// Example: economies 4.2, 0 and 4.2 leave two cards tied on 4.2. The active player
 			// wins if they hold one of them; otherwise a random tied player wins.
-			List<PlayerWithCard> max = playersToCompare.Where(f2 => f2.currentActiveCard.economy.value == playersToCompare.Where(v => !(v.currentActiveCard.economy.value == 0)).Min(f5 => f5.currentActiveCard.economy.value)).ToList();
+			List<PlayerWithCard> max = playersToCompare.Where(f => f.currentActiveCard.economy.value == playersToCompare.Where(v => v.currentActiveCard.economy.value != 0).Min(p => p.currentActiveCard.economy.value)).ToList();
 			if (max.Count > 1)
 			{
 				if (max.Any(h => h == currentPlayer))

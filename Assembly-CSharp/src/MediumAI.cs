@@ -137,7 +137,7 @@ public class MediumAI : MonoBehaviour, IAI {
             // With no winning statistic the pick falls back to any key in the view.
             randomMove = Utility.Random(aiPlayer.player.view.keys);
         }
-        base.StartCoroutine(WaitAndTakeAction(aiManager.timeToWaitBeforeDataSelect, () =>
+        StartCoroutine(WaitAndTakeAction(aiManager.timeToWaitBeforeDataSelect, () =>
         {
 #pragma warning disable CS0618 // Type or member is obsolete
             // The chosen type must be a key of the mapper, or the lookup throws.

@@ -72,7 +72,7 @@ public class SixPropertyCard : MonoBehaviour
     {
         // Only the first active VerticalLayoutGroup is used; each Text under it needs an Outline
         // component.
-        VerticalLayoutGroup verticalLayoutgroup = base.gameObject.GetComponentInChildren<VerticalLayoutGroup>(false);
+        VerticalLayoutGroup verticalLayoutgroup = gameObject.GetComponentInChildren<VerticalLayoutGroup>(false);
         Text[] componentsInChildren = verticalLayoutgroup.gameObject.GetComponentsInChildren<Text>(true);
         for (int i = 0; i < componentsInChildren.Length; i++)
         {
@@ -84,12 +84,12 @@ public class SixPropertyCard : MonoBehaviour
 
         // Relies on child 1 being the card-type text and child 2 the card-name text, each with an
         // Outline.
-        Text cardTypeLabel = base.transform.GetChild(1).gameObject.GetComponent<Text>();
+        Text cardTypeLabel = transform.GetChild(1).gameObject.GetComponent<Text>();
         cardTypeLabel.color = themeData.fontThemePropertyForCardType.TextColor;
         cardTypeLabel.alignment = themeData.fontThemePropertyForCardType.TextAlignment;
         cardTypeLabel.fontSize = themeData.fontThemePropertyForCardType.FontSize;
         cardTypeLabel.gameObject.GetComponent<Outline>().effectColor = themeData.fontThemePropertyForCardType.BorderColor;
-        Text cardNameLabel = base.transform.GetChild(2).gameObject.GetComponent<Text>();
+        Text cardNameLabel = transform.GetChild(2).gameObject.GetComponent<Text>();
         cardNameLabel.color = themeData.fontThemePropertyForCardName.TextColor;
         cardNameLabel.alignment = themeData.fontThemePropertyForCardName.TextAlignment;
         cardNameLabel.fontSize = themeData.fontThemePropertyForCardName.FontSize;

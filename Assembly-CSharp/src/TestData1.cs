@@ -12,7 +12,7 @@ public class TestData1 : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        base.StartCoroutine(this.DownloadJsonDataFromServer());
+        StartCoroutine(this.DownloadJsonDataFromServer());
     }
 
     // Update is called once per frame
