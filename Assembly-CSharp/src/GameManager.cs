@@ -70,7 +70,6 @@ public class GameManager : MonoBehaviour
     public Sprite defaultProfilePicture;
 
     const float distributeCardsTime = 1f;
-    const float cardZoomTime = 0.8f;
     /// <summary>
     /// Set by the round's first result; a further stat tap before the next turn settles nothing.
     /// </summary>
@@ -242,7 +241,7 @@ public class GameManager : MonoBehaviour
     {
         isRoundSettled = false;
         Debug.Log("Round " + (currentTrunIndex + 1) + " of " + gameConfig.numberOfCards + " : " + CurrentActivePlayer.player.playerName + " to choose");
-        RaisOnTurnChange(CurrentActivePlayer, cardZoomTime);
+        RaisOnTurnChange(CurrentActivePlayer, Constants.CURRENT_PLAYER_CARD_ZOOM);
     }
 
     /// <summary>

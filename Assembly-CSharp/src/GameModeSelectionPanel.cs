@@ -122,9 +122,7 @@ public class GameModeSelectionPanel : MonoBehaviour
             var room = contentRectTransform.GetChild(i).GetComponent<GameRoomDetails>();
             if (room != null)
             {
-                // A room is open only when the deck has enough cards and the coins cover its
-                // stake.
-                if (room.nuumberOfcards <= maxNumOfCards && CardDatabase.instance.Coins >= room.prize)
+                if (IsRoomOpen(room))
                 {
                     room.EnableRoom();
                 }
@@ -138,9 +136,17 @@ public class GameModeSelectionPanel : MonoBehaviour
         mainLayout.gameObject.SetActive(show);
         deckButton.gameObject.SetActive(!show);
         GameRoomDetails currentRoom = contentRectTransform.GetChild(scrollSnap.CurrentPage()).GetComponent<GameRoomDetails>();
-        onNext.gameObject.SetActive(maxNumOfCards >= currentRoom.nuumberOfcards && CardDatabase.instance.Coins >= currentRoom.prize);
+        onNext.gameObject.SetActive(IsRoomOpen(currentRoom));
         // Resets the player count to the first button, i.e. 2 players.
         TotalPlayers(0);
+    }
+
+    /// <summary>
+    /// A room is open only when the deck has enough cards and the coins cover its stake.
+    /// </summary>
+    private bool IsRoomOpen(GameRoomDetails room)
+    {
+        return room.nuumberOfcards <= maxNumOfCards && CardDatabase.instance.Coins >= room.prize;
     }
 
     private void GotoDeck()
@@ -157,7 +163,7 @@ public class GameModeSelectionPanel : MonoBehaviour
         {
             // Next shows only when the deck and coins both meet the room's needs; the config below
             // is updated even if they do not.
-            onNext.gameObject.SetActive(gameRoomDetails.nuumberOfcards <= maxNumOfCards && !(CardDatabase.instance.Coins < gameRoomDetails.prize));
+            onNext.gameObject.SetActive(IsRoomOpen(gameRoomDetails));
 
             gameConfig.numberOfCards = gameRoomDetails.nuumberOfcards;
             gameConfig.betValue = gameRoomDetails.prize;
